@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public enum TweenProperty
+{
+	/// <summary>
+	/// Which property a tween drives; the child_and_local members change both targets at once.
+	/// </summary>
+	position,
+	scale,
+	child_rot,
+	rgb,
+	alpha,
+	child_scale,
+	local_rot,
+	child_and_local_rot,
+	child_and_local_scale
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public enum TweenStyle
+{
+	/// <summary>
+	/// Easing curves available to a tween.
+	/// </summary>
+	linear,
+	in_out_quad,
+	in_quad,
+	out_quad,
+	in_out_cubic,
+	out_bounce,
+	ease_in_back,
+	ease_out_back,
+	ease_in_out_back,
+	out_elastic
+}
