@@ -132,7 +132,7 @@ public class SummaryState : State
         m_spriteEngine.setSpriteOrder(spriteId, 200);
         m_exitButton.scaleTouchAreaBy(1.5f);
 
-        m_exitButton.m_entityEngine.addEntityTween(m_exitButton.m_entityId, TweenProperty.position, TweenStyle.ease_in_out_back, pos, tgtPos, 0.25f, 0.2f);
+        m_exitButton.m_entityEngine.addEntityTween(m_exitButton.entityId, TweenProperty.position, TweenStyle.ease_in_out_back, pos, tgtPos, 0.25f, 0.2f);
         Main.m_soundEngine.playSound(AudioStorage.get(HSound.PANEL_MOVE), 1f);
 
 

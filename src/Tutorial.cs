@@ -92,7 +92,7 @@ public static class Tutorial
 					UiNotifications.nextPopupTimer = 0;
 					// A controller gets its own text. The same check appears in the launch, shop
 					// and boost hints.
-					UiNotifications.AddTextUntilActionCompleted((!ControllerMapping.isControllerConnected()) ? Strings.get(StringID.TUTO_JETPACK) : Strings.get(StringID.TUTO_CONTROLLER_JETPACK), PopupAction.Touch, true, null, null, null, -20f * Main.m_globalSizeScale, -110f * Main.m_globalSizeScale, 260f * Main.m_globalSizeScale, 60f * Main.m_globalSizeScale);
+					UiNotifications.AddTextUntilActionCompleted((!ControllerMapping.isControllerConnected()) ? Strings.get(StringID.TUTO_TOUCH_SCREEN_JETPACK) : Strings.get(StringID.TUTO_CONTROLLER_TOUCH_SCREEN_JETPACK), PopupAction.Touch, true, null, null, null, -20f * Main.m_globalSizeScale, -110f * Main.m_globalSizeScale, 260f * Main.m_globalSizeScale, 60f * Main.m_globalSizeScale);
 					Tutorial.s_hasSeenJetpackTuto = true;
 				}
 				return;
@@ -430,7 +430,7 @@ public static class Tutorial
 			if (!isInGearShop && Main.selectedMission == 0)
 			{
 				UiNotifications.nextPopupTimer = Tutorial.s_popupDisplayDelay;
-				UiNotifications.AddTextUntilActionCompleted((!ControllerMapping.isControllerConnected()) ? Strings.get(StringID.TUTO_LAUNCH) : Strings.get(StringID.TUTO_CONTROLLER_LAUNCH), PopupAction.LaunchFlyingRabbit, false, null, null, null, 0f, -110f * Main.m_globalSizeScale, 260f * Main.m_globalSizeScale, 60f * Main.m_globalSizeScale);
+				UiNotifications.AddTextUntilActionCompleted((!ControllerMapping.isControllerConnected()) ? Strings.get(StringID.TUT_TITLE_THROW) : Strings.get(StringID.TUT_CONTROLLER_TITLE_THROW), PopupAction.LaunchFlyingRabbit, false, null, null, null, 0f, -110f * Main.m_globalSizeScale, 260f * Main.m_globalSizeScale, 60f * Main.m_globalSizeScale);
 				return false;
 			}
 			// These alerts only appear when the caller passes p_firstMissionStart. There is no

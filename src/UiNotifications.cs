@@ -1189,11 +1189,11 @@ public static class UiNotifications
 					float secondRowLeft = 88f;
 					for (int i = 0; i < 7; i++)
 					{
-						// Days up to bonusDays use the frames counting from DAILYBONUS_DAY8 and
+						// Days up to bonusDays use the frames counting from DAILYBONUS_DAY1_DISABLE and
 						// the rest use those from DAILYBONUS_DAY1, both offset by i. This needs
 						// seven consecutive enum values after each base. Example: bonusDays 3 uses
-						// DAY8+0..2 for the first three days and DAY1+3..6 for the rest.
-						SpriteFrame dayFrame = ((i+1 > bonusDays)?(SpriteFrame.DAILYBONUS_DAY1):(SpriteFrame.DAILYBONUS_DAY8)) + i;
+						// DAY1_DISABLE+0..2 for the first three days and DAY1+3..6 for the rest.
+						SpriteFrame dayFrame = ((i+1 > bonusDays)?(SpriteFrame.DAILYBONUS_DAY1):(SpriteFrame.DAILYBONUS_DAY1_DISABLE)) + i;
 						// Days 1–4 form the top row starting 21 units from the left edge. Days 5–7
 						// form the lower row starting 88 units in, so the shorter row is shifted
 						// right. Both rows use the same spacing of day width plus 12.

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The in-game shop panel of consumable items, opened from a boost slot.
+/// </summary>
+public class BoostPanel
+{
+	public bool IsShown;
+	public Dictionary<ConsumableItemId, MenuButton> MenuButtons = new Dictionary<ConsumableItemId, MenuButton>();
+	public MenuButton BuyButton;
+	public ConsumableItemId m_selectedItem = ConsumableItemId.UNDEFINED;
+
+	public void SelectItem(ConsumableItemId id)
+	{
+		m_selectedItem = id;
+	}
+}

@@ -1,0 +1,5 @@
+public class ConsumableItemConf
+{
+	public ConsumableItemId Id;
+	public int Prize;
+}

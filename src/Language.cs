@@ -1,0 +1,6 @@
+public enum Language
+{
+	En,
+	Fr,
+	CHI
+}

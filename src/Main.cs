@@ -1,0 +1,110 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The script the engine starts: it builds the cameras, engines, scenes and sound, loads the
+/// saved options and the texts, enters the first scene, then runs one frame per Update.
+/// </summary>
+public class Main : MonoBehaviour
+{
+	public static FSpriteEngine m_shortCutSpriteEngine;
+	public static MenuScene m_menuScene;
+	public static GameScene m_gameScene;
+	public static SceneManager m_sceneManager;
+	public static Camera m_uiCam;
+	public static Camera m_missionCompleteCam;
+	public static Transform m_mainCamTransform;
+	public static SoundEngine m_soundEngine;
+	public static FFontEngine m_fontEngineSmall;
+	public static FFontEngine m_fontEngineBig;
+
+	/// <summary>
+	/// Layout positions are given for a 320 pixel high screen and multiplied by this scale.
+	/// </summary>
+	public static float m_globalSizeScale = 1f;
+	public static float m_realGlobalScale = 1f;
+	public static bool isAmazonSetTopBox = false;
+
+	/// <summary>
+	/// Raised by the device's back key and kept until a screen handles it.
+	/// </summary>
+	public static bool BACK_KEY_PRESSED = false;
+	public static bool CameFromGameEnd = false;
+	public static bool cameFromGameScene = false;
+	public static bool isPurchasedComplete3star = false;
+	public static TimeSpan timeDifference = TimeSpan.Zero;
+	public static int selectedSolarSystem = 0;
+	public static int selectedMission = 0;
+
+	/// <summary>
+	/// Set in the scene: the game starts in the game scene at the selected mission instead of the
+	/// menu.
+	/// </summary>
+	public bool m_startInGameScene = false;
+
+	public void Start()
+	{
+		m_globalSizeScale = Screen.height / 320f;
+		m_realGlobalScale = m_globalSizeScale;
+		m_uiCam = new Camera();
+		m_missionCompleteCam = new Camera();
+		m_mainCamTransform = new Transform();
+		m_soundEngine = new SoundEngine();
+		Options.load();
+		Strings.load();
+		ResourcesDataBank data = ResourcesDataBank.Instance;
+		m_fontEngineSmall = new FFontEngine(data.BillyFontMaterial, 500, m_uiCam, 8, false, new FCrop(0, 0, 0, 0), data.BillyFontProperties, null, true, 1f);
+		m_fontEngineBig = new FFontEngine(data.BillyFontMaterial, 500, m_uiCam, 8, false, new FCrop(0, 0, 0, 0), data.BillyFontProperties, null, true, 1f);
+		m_shortCutSpriteEngine = new FSpriteEngine(data.MenuSheet4Material, m_uiCam, 8, 50, 1024, 1024, true, true, null);
+		m_menuScene = new MenuScene();
+		m_gameScene = new GameScene();
+		m_sceneManager = new SceneManager();
+		UiNotifications.initAndLoadResources();
+		MSDKTracking.initializeCountryUniqueIdNetworkType();
+		MSDKTracking.logEvent_START_SESSION();
+		m_sceneManager.changeScene(m_startInGameScene ? (Scene)m_gameScene : m_menuScene);
+	}
+
+	/// <summary>
+	/// One frame: input, buttons, the back key, the current scene's state, then the pop-ups.
+	/// </summary>
+	public void Update()
+	{
+		Time.advance();
+		ControllerMapping.update();
+		FTouchManager.update();
+		MenuButton.updateButtons();
+		if (Input.GetKeyDown("escape"))
+		{
+			BACK_KEY_PRESSED = true;
+		}
+		m_sceneManager.update();
+		UiNotifications.updateLogic();
+		UiNotifications.updateVisuals();
+	}
+
+	public void OnApplicationQuit()
+	{
+		MSDKTracking.logEvent_STOP_SESSION();
+	}
+
+	/// <summary>
+	/// Shows a short message; index picks it in the toast list.
+	/// </summary>
+	public static void showToast(int index)
+	{
+		Debug.Log("Toast " + index);
+	}
+
+	public static void toggleMusic(bool b)
+	{
+		Options.pref_musicOn = !Options.pref_musicOn;
+		Options.save();
+	}
+
+	public static void toggleSounds()
+	{
+		Options.pref_soundsOn = !Options.pref_soundsOn;
+		Options.save();
+	}
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class MissionsConfiguration
+{
+	public List<SolarSystemConf> SolarSystems = new List<SolarSystemConf>();
+}

@@ -1,0 +1,7 @@
+// Stand-in for the flight's camera: there is no level to film.
+public class GameCamera
+{
+	public void FollowFlyingRabbit()
+	{
+	}
+}
