@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The in-game shop panel of consumable items, opened from a boost slot.
+/// The in-game shop panel of consumable items, opened from a boost slot of GameState.
 /// </summary>
 public class BoostPanel
 {
@@ -13,5 +13,25 @@ public class BoostPanel
 	public void SelectItem(ConsumableItemId id)
 	{
 		m_selectedItem = id;
+	}
+
+	/// <summary>
+	/// Opens the panel over the game.
+	/// </summary>
+	public void show()
+	{
+		IsShown = true;
+	}
+
+	public void hide()
+	{
+		IsShown = false;
+	}
+
+	/// <summary>
+	/// Runs each frame of GameState while the panel is shown.
+	/// </summary>
+	public void update()
+	{
 	}
 }

@@ -56,15 +56,15 @@ public static class Missions
 	}
 
 	/// <summary>
-	/// Three stars for the selected mission, as a purchase gives them.
+	/// Three stars for the mission, as a purchase gives them.
 	/// </summary>
-	public static void setThreeStars()
+	public static void setThreeStars(int solarSystem, int mission)
 	{
 		s_wonStarsCount = 3;
-		if (GetWonStars(Main.selectedSolarSystem, Main.selectedMission) < 3)
+		if (GetWonStars(solarSystem, mission) < 3)
 		{
-			Options.stat_starCount += 3 - GetWonStars(Main.selectedSolarSystem, Main.selectedMission);
-			PlayerPrefs.SetInt(getMissionIdString(Main.selectedSolarSystem, Main.selectedMission) + "_stars", 3);
+			Options.stat_starCount += 3 - GetWonStars(solarSystem, mission);
+			PlayerPrefs.SetInt(getMissionIdString(solarSystem, mission) + "_stars", 3);
 		}
 	}
 
