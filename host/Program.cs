@@ -93,8 +93,34 @@ public static class Program
 			for (int i = int.Parse(words[1]); i > 0 && !Application.isQuitting; i--)
 				frame();
 			return true;
+		case "jetpack":
+			flightCommand(flight.pickJetpack());
+			return true;
+		case "fuel":
+			if (words.Length < 2)
+				return false;
+			flightCommand(flight.setFuel(float.Parse(words[1])));
+			return true;
+		case "land":
+			if (words.Length < 2)
+				return false;
+			flightCommand(flight.land(int.Parse(words[1])));
+			return true;
+		case "fail":
+			flightCommand(flight.fail());
+			return true;
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// Runs the frame after a flight command, or tells that the flight is not under way.
+	/// </summary>
+	static void flightCommand(bool done)
+	{
+		if (!done)
+			Console.WriteLine("the flight is not under way: launch it first");
+		frame();
 	}
 
 	static void touch(Vector2 point, TouchPhase phase)
@@ -154,12 +180,15 @@ public static class Program
 				continue;
 			FEntity entity = button.m_entityEngine.m_entities[button.entityId];
 			List<string> labels = new List<string>();
+			string extras = "";
 			foreach (FSprite sprite in entity.sprites)
 			{
 				if (sprite.text != null && sprite.isShown() && !labels.Contains(sprite.text))
 					labels.Add(sprite.text);
+				else if (sprite.text == null && sprite.isShown() && sprite.engine == button.m_spriteEngine && sprite.frame.name != button.activeFrame.name)
+					extras += " +" + sprite.frame.name;
 			}
-			Console.WriteLine("button " + button.shownFrame().name + (labels.Count > 0 ? " \"" + string.Join(" ", labels) + "\"" : "") + " tap " + Math.Round(entity.position.x + Screen.width / 2f) + " " + Math.Round(entity.position.y + Screen.height / 2f) + (button.active ? "" : " (inactive)") + (button.isHighlighted ? " (selected)" : "") + (button.isBlinking ? " (blinking)" : ""));
+			Console.WriteLine("button " + button.shownFrame().name + (labels.Count > 0 ? " \"" + string.Join(" ", labels) + "\"" : "") + extras + " tap " + Math.Round(entity.position.x + Screen.width / 2f) + " " + Math.Round(entity.position.y + Screen.height / 2f) + (button.active ? "" : " (inactive)") + (button.isHighlighted ? " (selected)" : "") + (button.isBlinking ? " (blinking)" : ""));
 		}
 	}
 

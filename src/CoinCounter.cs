@@ -25,6 +25,14 @@ public class CoinCounter
 		m_fontEngine.updateDropShadowString(m_textId, Options.s_coins.ToString(), 1f, Colors.coinCounterText, FAlign.CENTER, FAlign.CENTER);
 	}
 
+	/// <summary>
+	/// Shows the player's coins of this frame, less the malus.
+	/// </summary>
+	public void update()
+	{
+		m_fontEngine.updateDropShadowString(m_textId, (Options.s_coins - m_malus).ToString(), 1f, Colors.coinCounterText, FAlign.CENTER, FAlign.CENTER);
+	}
+
 	public void destroy()
 	{
 		m_fontEngine.removeStringWithAnchor(m_textId);

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The game's data, read from the GameData resource. Its lines: "system TYPE[:value] ..." gives
 /// one solar system and the type of each of its missions, "refill N ..." the refill-fuel prizes,
-/// "item ID N" the prize of a consumable item.
+/// "stars N N N" the reward coins of each star, "item ID N" the prize of a consumable item.
 /// </summary>
 public class GameDataBank
 {
@@ -51,6 +51,10 @@ public class GameDataBank
 			else if (words[0] == "refill")
 			{
 				PrizesConfiguration.RefillFuelPrizes = Array.ConvertAll(words[1..], int.Parse);
+			}
+			else if (words[0] == "stars")
+			{
+				PrizesConfiguration.MissionStarPrizes = Array.ConvertAll(words[1..], int.Parse);
 			}
 			else if (words[0] == "item")
 			{

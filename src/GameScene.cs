@@ -21,6 +21,11 @@ public class GameScene : Scene
 	public int m_collectedCoins = 0;
 	public int m_collectedGasTanks = 0;
 
+	/// <summary>
+	/// Set while pauseGame holds the mission timer and the flight.
+	/// </summary>
+	public bool m_isPaused = false;
+
 	public State state_intro = new MissionIntroState();
 	public State state_game = new GameState();
 	public State state_tutImage = new TutorialImageState();
@@ -39,9 +44,15 @@ public class GameScene : Scene
 		MissionDescriptionBig = new MissionDescriptionBig(Main.m_fontEngineBig);
 	}
 
+	/// <summary>
+	/// Sets the scene up for the selected mission and starts its intro.
+	/// </summary>
 	public override void enter()
 	{
 		UiNotifications.setEntityEngine(m_uiEntityEngine);
+		Tutorial.init(m_uiEntityEngine);
+		Tutorial.loadTutResources();
+		restart();
 		m_stateMachine.changeState(state_intro);
 	}
 
@@ -49,17 +60,49 @@ public class GameScene : Scene
 	{
 		base.update();
 		RabbidStar.updateStars(Time.deltaTime);
+		Tutorial.updateVisuals();
 	}
 
+	public override void exit()
+	{
+		base.exit();
+		Tutorial.destroy();
+	}
+
+	/// <summary>
+	/// A new try of the selected mission: the flight back on its pad, the try's values, boosts and
+	/// timer reset.
+	/// </summary>
 	public void restart()
 	{
+		m_flyingRabbid.reset();
+		m_collectedCoins = 0;
+		m_collectedGasTanks = 0;
+		m_missionCoinsEarned = 0;
+		m_isPaused = false;
+		Timer.TimerValue = 0f;
+		Timer.s_isRunning = false;
+		((GameState)state_game).resetTry();
+		ItemManager.Instance.reset();
 	}
 
+	/// <summary>
+	/// Stops the mission timer and the flight.
+	/// </summary>
 	public void pauseGame()
 	{
+		m_isPaused = true;
+		Timer.s_isRunning = false;
+		m_flyingRabbid.m_isPaused = true;
 	}
 
+	/// <summary>
+	/// Starts the mission timer and the flight again, when the flight is under way.
+	/// </summary>
 	public void resumeGame()
 	{
+		m_isPaused = false;
+		m_flyingRabbid.m_isPaused = false;
+		Timer.s_isRunning = m_flyingRabbid.m_hasBeenLaunched && !m_flyingRabbid.HasEnded;
 	}
 }

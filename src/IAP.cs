@@ -37,42 +37,45 @@ public static class IAP
 
 	/// <summary>
 	/// Charges the product; payload tells which mission a mission purchase is for, as
-	/// solarSystem * 100 + mission. The IAP event is logged with the store's answer.
+	/// solarSystem * 100 + mission. When the store answers, the IAP event is logged with the
+	/// answer, and a paid purchase is applied.
 	/// </summary>
 	public static void charge(Type type, int payload)
 	{
 		int index = type < Type.PromotionalRabbids ? (int)type : (int)type - (int)Type.PromotionalRabbids + 2;
 		string productId = type < Type.PromotionalRabbids ? type.ToString() : promotionalItem[index - 2];
-		bool paid = BillingService.purchase(productId, prices[index]);
-		MSDKTracking.packID = productId;
-		MSDKTracking.moneySpent = prices[index];
-		MSDKTracking.moneyCurrency = "CNY";
-		MSDKTracking.coinEarned = 0;
-		MSDKTracking.storeAction = paid ? "Success" : "Failed";
-		MSDKTracking.logEvent_IAP();
-		if (!paid)
+		BillingService.purchase(productId, prices[index], delegate(bool paid)
 		{
-			return;
-		}
-		MSDKTracking.totalHardMoneySpent += prices[index];
-		int solarSystem = payload / 100;
-		int mission = payload % 100;
-		SummaryState summary = (SummaryState)Main.m_gameScene.state_summary;
-		if (type == Type.MissionComplete3Star)
-		{
-			Missions.setThreeStars(solarSystem, mission);
-			Missions.UnlockNextMission(solarSystem, mission);
-			Main.isPurchasedComplete3star = true;
-			summary.showComplete3Star();
-		}
-		else if (type == Type.MissionComplete)
-		{
-			Missions.UnlockNextMission(solarSystem, mission);
-			summary.ClickNextButton();
-		}
-		else
-		{
-			PlayerPrefs.SetInt(productId + "_owned", 1);
-		}
+			MSDKTracking.packID = productId;
+			MSDKTracking.moneySpent = prices[index];
+			MSDKTracking.moneyCurrency = "CNY";
+			MSDKTracking.coinEarned = 0;
+			MSDKTracking.storeAction = paid ? "Success" : "Failed";
+			MSDKTracking.logEvent_IAP();
+			if (!paid)
+			{
+				return;
+			}
+			MSDKTracking.totalHardMoneySpent += prices[index];
+			int solarSystem = payload / 100;
+			int mission = payload % 100;
+			SummaryState summary = (SummaryState)Main.m_gameScene.state_summary;
+			if (type == Type.MissionComplete3Star)
+			{
+				Missions.setThreeStars(solarSystem, mission);
+				Missions.UnlockNextMission(solarSystem, mission);
+				Main.isPurchasedComplete3star = true;
+				summary.showComplete3Star();
+			}
+			else if (type == Type.MissionComplete)
+			{
+				Missions.UnlockNextMission(solarSystem, mission);
+				summary.ClickNextButton();
+			}
+			else
+			{
+				PlayerPrefs.SetInt(productId + "_owned", 1);
+			}
+		});
 	}
 }

@@ -21,8 +21,21 @@ public class ItemManager
 
 	public List<ConsumableItemId> m_activeItems = new List<ConsumableItemId>();
 
+	/// <summary>
+	/// Buys the item for the current try: pays its prize and makes it active.
+	/// </summary>
 	public void Activate(ConsumableItemId id)
 	{
+		Options.AddCoins(-GameDataBank.Instance.ConsumableItemsConfiguration.GetConsumableItemConf(id).Prize, false, false);
+		Options.save();
 		m_activeItems.Add(id);
+	}
+
+	/// <summary>
+	/// No item active, as a new try starts.
+	/// </summary>
+	public void reset()
+	{
+		m_activeItems.Clear();
 	}
 }

@@ -137,10 +137,8 @@ public static class MSDKTracking
     /// </summary>
     public static void initializeCountryUniqueIdNetworkType()
     {        
-        // The return values of these two calls are discarded, so Country and uniqueID keep their
-        // current values here.
-        setPhoneID();
-        setCountry();
+        uniqueID = setPhoneID();
+        Country = setCountry();
 
         // The Android bridge only exists on device; in the editor or on other platforms this
         // construction fails. The call needs the current activity as its argument.
@@ -729,8 +727,7 @@ public static class MSDKTracking
             }
         }
 
-        // This event is labelled "ACHIEVEMENTS" in the InfoConsole output, not PAD.
-        InfoConsole.Log(ToolBox.DictionaryToString(parameters, "ACHIEVEMENTS"), InfoConsoleCategory.Trackings);
+        InfoConsole.Log(ToolBox.DictionaryToString(parameters, "PAD"), InfoConsoleCategory.Trackings);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -51,6 +52,7 @@ public class Main : MonoBehaviour
 		m_mainCamTransform = new Transform();
 		m_soundEngine = new SoundEngine();
 		Options.load();
+		m_soundEngine.muteSounds(!Options.pref_soundsOn);
 		Strings.load();
 		ResourcesDataBank data = ResourcesDataBank.Instance;
 		m_fontEngineSmall = new FFontEngine(data.BillyFontMaterial, 500, m_uiCam, 8, false, new FCrop(0, 0, 0, 0), data.BillyFontProperties, null, true, 1f);
@@ -78,6 +80,7 @@ public class Main : MonoBehaviour
 		{
 			BACK_KEY_PRESSED = true;
 		}
+		BillingService.update();
 		m_sceneManager.update();
 		UiNotifications.updateLogic();
 		UiNotifications.updateVisuals();
@@ -89,22 +92,57 @@ public class Main : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows a short message; index picks it in the toast list.
+	/// Shows a short message on the log: the entry of the toast list at index. The list holds one
+	/// entry per IAP price, four purchase notices, then one entry per daily bonus day.
 	/// </summary>
 	public static void showToast(int index)
 	{
-		Debug.Log("Toast " + index);
+		List<string> toasts = new List<string>();
+		foreach (int price in IAP.prices)
+		{
+			toasts.Add("Paid " + price + " yuan, thank you!");
+		}
+		toasts.Add("Purchase failed. Please try again.");
+		toasts.Add("Purchase cancelled.");
+		toasts.Add("In-app purchases are not enabled.");
+		toasts.Add("Purchase complete!");
+		for (int day = 0; day < IAP.dailyBonus.Length; day++)
+		{
+			toasts.Add("Daily bonus, day " + (day + 1) + ": " + IAP.dailyBonus[day] + " coins!");
+		}
+		Debug.Log("Toast: " + toasts[index]);
 	}
 
-	public static void toggleMusic(bool b)
+	/// <summary>
+	/// Turns the music on or off and saves it. Turned on, the menu music starts again: from its
+	/// first piece when playFirstMusic, else from its loop.
+	/// </summary>
+	public static void toggleMusic(bool playFirstMusic)
 	{
 		Options.pref_musicOn = !Options.pref_musicOn;
 		Options.save();
+		if (!Options.pref_musicOn)
+		{
+			AudioStorage.stopMusic();
+		}
+		else if (playFirstMusic)
+		{
+			AudioStorage.playMusic(HSound.BIGBANG_MAIN_FULLMIX, 1.0f, "firstMusic", false);
+			AudioStorage.enqueueMusic(HSound.CHILI_WITHOUTVOCALS_01, 0.2f, "loopMusic", true);
+		}
+		else
+		{
+			AudioStorage.playMusic(HSound.CHILI_WITHOUTVOCALS_01, 0.2f, "loopMusic", true);
+		}
 	}
 
+	/// <summary>
+	/// Turns the sound effects on or off, saves it and mutes or unmutes them in the sound engine.
+	/// </summary>
 	public static void toggleSounds()
 	{
 		Options.pref_soundsOn = !Options.pref_soundsOn;
 		Options.save();
+		m_soundEngine.muteSounds(!Options.pref_soundsOn);
 	}
 }

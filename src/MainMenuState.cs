@@ -302,6 +302,7 @@ public class MainMenuState : State
 				int itemID = getRandomPromotionalItemID();
 				if(itemID >= 0)
 				{
+					PlayerPrefs.SetInt("PromotionalItem_" + IAP.promotionalItem[itemID], 1);
 					UiNotifications.nextPopupTimer = 0;
 					// String IDs from 323 and IAP types from 12 are laid out in the same order as
 					// IAP.promotionalItem, so itemID picks all three in parallel.
@@ -687,12 +688,14 @@ public class MainMenuState : State
 		if(m_playButton.wasReleased && hasShowAllPopups) //If play button was released, transition to solar system select
 		{
 			m_scene.m_stateMachine.changeState(m_scene.state_solarSystemSelect);
+			return;
 		}
 
 		if(!Main.isAmazonSetTopBox && m_tvButton.wasReleased)
 		{
 			setSelectedButton("m_tvButton");
 			m_scene.m_stateMachine.changeState(m_scene.state_aboutAndHelp);
+			return;
 		}
 
 		if(m_supportButton.wasReleased)

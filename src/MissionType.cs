@@ -1,5 +1,6 @@
 /// <summary>
-/// What a mission asks; each type's description text is StringID "MD_" + its name.
+/// What a mission asks; each type's description text is StringID "MD_" + its name (USE_BOOST's is
+/// MD_USE_BOOST_FOR), with its singular form for a value of 1 where there is one.
 /// </summary>
 public enum MissionType
 {
@@ -7,7 +8,7 @@ public enum MissionType
 	COLLECT_COINS,
 	COLLECT_FUEL_ORBS,
 	TOUCH_PLANETS,
-	LAND_TO,
+	TIMED_FLY,
 	EMPTY_FUEL_GAUGES,
 	HIT_DUCKS,
 	USE_BOOST

@@ -65,6 +65,7 @@ public static class Missions
 		{
 			Options.stat_starCount += 3 - GetWonStars(solarSystem, mission);
 			PlayerPrefs.SetInt(getMissionIdString(solarSystem, mission) + "_stars", 3);
+			Options.save();
 		}
 	}
 

@@ -343,9 +343,10 @@ public static class Tutorial
 					if (!Tutorial.s_hasSeenBlackHoleTuto)
 					{
 						// s_oldBlackHoleCount is taken in showTutorialStartImage. An unchanged
-						// count with the panel open means the black hole is still unbought. The
+						// count with the panel open means the black hole is still unbought. It is
+						// queued only while no popup shows, so once rather than every frame. The
 						// seen flag and PlayerPrefs key are set only in the launched branch below.
-						if (Options.tracking_shop_boughtBlackHoleCount == UiNotifications.s_oldBlackHoleCount && ((GameState)Main.m_gameScene.state_game).m_boostPanel.IsShown)
+						if (Options.tracking_shop_boughtBlackHoleCount == UiNotifications.s_oldBlackHoleCount && ((GameState)Main.m_gameScene.state_game).m_boostPanel.IsShown && !UiNotifications.popupOnScreen)
 						{
 							UiNotifications.nextPopupTimer = 0;
 							UiNotifications.AddTextUntilActionCompleted(Strings.get(StringID.TUTO_SHOP_BLACK_HOLE), PopupAction.BuyBlackHole, false, null, null, delegate(bool p_beforeDisplay)
@@ -575,8 +576,9 @@ public static class Tutorial
 						UiNotifications.AddTextUntilActionCompleted((!ControllerMapping.isControllerConnected()) ? Strings.get(StringID.TUTO_SHOP1) : Strings.get(StringID.TUTO_CONTROLLER_SHOP1), PopupAction.OpenShop, false, null, null, delegate(bool p_beforeDisplay)
 						{
 							// Set to false while the popup shows and to true once it closes. It
-							// stays true until the gear-shop hint's close resets it.
-							Tutorial.mIsBlockingTutorial = !p_beforeDisplay;
+							// stays true until the gear-shop hint's close resets it. At power level
+							// 50 or more that hint is skipped, so it stays false.
+							Tutorial.mIsBlockingTutorial = !p_beforeDisplay && Options.stat_powerLevel < 50;
 							if (p_beforeDisplay)
 							{
 								((TutorialImageState)Main.m_gameScene.state_tutImage).ShopButton.Blink(true);

@@ -11,7 +11,11 @@ public class FSpriteEngine
 	public static List<FSpriteEngine> s_engines = new List<FSpriteEngine>();
 
 	public FSprite[] m_sprites = new FSprite[16];
-	private int m_count;
+
+	/// <summary>
+	/// Sprite ids start at 1: the game's code keeps 0 to mean "no sprite".
+	/// </summary>
+	private int m_count = 1;
 
 	public FSpriteEngine(Material material, Camera camera, int layer, int maxSprites, int texWidth, int texHeight, bool a, bool b, Transform parent)
 	{
@@ -79,21 +83,21 @@ public class FSpriteEngine
 	public int createEntityFromEngineAndClear(FEntityEngine entityEngine, Vector2 pos)
 	{
 		int entityId = entityEngine.addEntity(EntityType.UiElement, pos);
-		for (int i = 0; i < m_count; i++)
+		for (int i = 1; i < m_count; i++)
 		{
 			if (m_sprites[i] != null)
 				entityEngine.addEntitySprite(entityId, i, this, true);
 		}
 		System.Array.Clear(m_sprites, 0, m_count);
-		m_count = 0;
+		m_count = 1;
 		return entityId;
 	}
 
 	public void clear()
 	{
-		for (int i = 0; i < m_count; i++)
+		for (int i = 1; i < m_count; i++)
 			removeSprite(i);
-		m_count = 0;
+		m_count = 1;
 	}
 
 	public void update()

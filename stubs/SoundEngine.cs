@@ -8,7 +8,14 @@ public class SoundEngine
 	public string m_music;
 	public Queue<string> m_musicQueue = new Queue<string>();
 	public bool m_soundsMuted;
-	public bool m_musicMuted;
+
+	/// <summary>
+	/// A muted engine plays no sound effects; music is not affected.
+	/// </summary>
+	public void muteSounds(bool mute)
+	{
+		m_soundsMuted = mute;
+	}
 
 	public void playSound(AudioClip clip, float volume, bool loop = false, float a = -1f, string b = null, bool c = false)
 	{

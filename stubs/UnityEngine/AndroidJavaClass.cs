@@ -1,4 +1,5 @@
 using System;
+using System.Net.NetworkInformation;
 using System.Reflection;
 
 // Stand-in for the Unity engine's AndroidJavaClass: the device's Java side. Its two classes answer
@@ -25,13 +26,27 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			if (m_className == "com.valdemex.NetworkState" && methodName == "checknetworkStatus")
-			{
-				NetworkReachability reachability = Application.internetReachability;
-				return (T)(object)(reachability == NetworkReachability.ReachableViaLocalAreaNetwork ? "WIFI" : reachability == NetworkReachability.ReachableViaCarrierDataNetwork ? "MOBILE" : "NONE");
-			}
+				return (T)(object)networkType();
 			if (m_className == "com.valdemex.NetworkState" && methodName == "getAppVersion")
 				return (T)(object)typeof(AndroidJavaClass).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
 			throw new InvalidOperationException("No static method " + m_className + "." + methodName);
+		}
+
+		/// <summary>
+		/// The kind of this machine's first connected network interface: WIFI, ETHERNET, MOBILE, or
+		/// NONE when no interface but the loopback is up.
+		/// </summary>
+		private static string networkType()
+		{
+			foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
+			{
+				if (nic.OperationalStatus != OperationalStatus.Up || nic.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+					continue;
+				if (nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
+					return "WIFI";
+				return nic.NetworkInterfaceType.ToString().Contains("Ethernet") ? "ETHERNET" : "MOBILE";
+			}
+			return "NONE";
 		}
 	}
 }
