@@ -165,7 +165,7 @@ public static class Program
 			{
 				if (sprite != null && sprite.isShown() && (sprite.entity == null || !isButton(sprite.entity)))
 				{
-					if (sprite.text != null)
+					if (sprite.text != null && !texts.Contains("\"" + sprite.text.Replace("\n", " ") + "\""))
 						texts.Add("\"" + sprite.text.Replace("\n", " ") + "\"");
 					else if (sprite.frame.name != null)
 						images.Add(sprite.frame.name);
@@ -188,8 +188,35 @@ public static class Program
 				else if (sprite.text == null && sprite.isShown() && sprite.engine == button.m_spriteEngine && sprite.frame.name != button.activeFrame.name)
 					extras += " +" + sprite.frame.name;
 			}
-			Console.WriteLine("button " + button.shownFrame().name + (labels.Count > 0 ? " \"" + string.Join(" ", labels) + "\"" : "") + extras + " tap " + Math.Round(entity.position.x + Screen.width / 2f) + " " + Math.Round(entity.position.y + Screen.height / 2f) + (button.active ? "" : " (inactive)") + (button.isHighlighted ? " (selected)" : "") + (button.isBlinking ? " (blinking)" : ""));
+			Console.WriteLine("button " + button.shownFrame().name + (labels.Count > 0 ? " \"" + string.Join(" ", labels) + "\"" : "") + extras + " tap " + tapPoint(button) + (button.active ? "" : " (inactive)") + (button.isHighlighted ? " (selected)" : "") + (button.isBlinking ? " (blinking)" : ""));
 		}
+	}
+
+	/// <summary>
+	/// A point of the button's touch area that no later-made button covers, so that a tap there
+	/// reaches it: its centre when free.
+	/// </summary>
+	static string tapPoint(MenuButton button)
+	{
+		FEntity entity = button.m_entityEngine.m_entities[button.entityId];
+		float[] offsets = new float[] { 0f, -0.4f, 0.4f };
+		foreach (float dy in offsets)
+		{
+			foreach (float dx in offsets)
+			{
+				Vector2 point = new Vector2(entity.position.x + dx * entity.touchSize.x, entity.position.y + dy * entity.touchSize.y);
+				MenuButton reached = null;
+				for (int i = MenuButton.s_buttons.Count - 1; i >= 0 && reached == null; i--)
+				{
+					MenuButton other = MenuButton.s_buttons[i];
+					if (other.active && other.isVisible && other.m_entityEngine.isInside(other.entityId, point))
+						reached = other;
+				}
+				if (reached == button || !button.active)
+					return Math.Round(point.x + Screen.width / 2f) + " " + Math.Round(point.y + Screen.height / 2f);
+			}
+		}
+		return Math.Round(entity.position.x + Screen.width / 2f) + " " + Math.Round(entity.position.y + Screen.height / 2f);
 	}
 
 	static bool isButton(FEntity entity)
