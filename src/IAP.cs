@@ -13,7 +13,7 @@ public static class IAP
 	{
 		MissionComplete3Star,
 		MissionComplete,
-		PromotionalRabbids = 12,
+		PromotionalCharacters = 12,
 		PromotionalFuelBall,
 		PromotionalMagnet
 	}
@@ -31,7 +31,7 @@ public static class IAP
 
 	/// <summary>
 	/// Product ids of the promotional offers, in the order of StringID PROMOTIONAL_PAGE_* and
-	/// IAP.Type from PromotionalRabbids.
+	/// IAP.Type from PromotionalCharacters.
 	/// </summary>
 	public static string[] promotionalItem = new string[] { "promo_character_pack", "promo_fuel_orbs", "promo_coin_magnet" };
 
@@ -42,8 +42,8 @@ public static class IAP
 	/// </summary>
 	public static void charge(Type type, int payload)
 	{
-		int index = type < Type.PromotionalRabbids ? (int)type : (int)type - (int)Type.PromotionalRabbids + 2;
-		string productId = type < Type.PromotionalRabbids ? type.ToString() : promotionalItem[index - 2];
+		int index = type < Type.PromotionalCharacters ? (int)type : (int)type - (int)Type.PromotionalCharacters + 2;
+		string productId = type < Type.PromotionalCharacters ? type.ToString() : promotionalItem[index - 2];
 		BillingService.purchase(productId, prices[index], delegate(bool paid)
 		{
 			MSDKTracking.packID = productId;
