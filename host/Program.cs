@@ -205,14 +205,7 @@ public static class Program
 			foreach (float dx in offsets)
 			{
 				Vector2 point = new Vector2(entity.position.x + dx * entity.touchSize.x, entity.position.y + dy * entity.touchSize.y);
-				MenuButton reached = null;
-				for (int i = MenuButton.s_buttons.Count - 1; i >= 0 && reached == null; i--)
-				{
-					MenuButton other = MenuButton.s_buttons[i];
-					if (other.active && other.isVisible && other.m_entityEngine.isInside(other.entityId, point))
-						reached = other;
-				}
-				if (reached == button || !button.active)
+				if (MenuButton.getButtonAt(point) == button || !button.active)
 					return Math.Round(point.x + Screen.width / 2f) + " " + Math.Round(point.y + Screen.height / 2f);
 			}
 		}

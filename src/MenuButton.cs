@@ -54,16 +54,28 @@ public class MenuButton
 		}
 		foreach (Touch touch in FTouchManager.s_touches)
 		{
-			for (int i = s_buttons.Count - 1; i >= 0 && touch.phase == TouchPhase.Ended; i--)
+			MenuButton button = touch.phase == TouchPhase.Ended ? getButtonAt(touch.position) : null;
+			if (button != null)
 			{
-				MenuButton button = s_buttons[i];
-				if (button.active && button.isVisible && button.m_entityEngine.isInside(button.entityId, touch.position))
-				{
-					button.wasReleased = true;
-					break;
-				}
+				button.wasReleased = true;
 			}
 		}
+	}
+
+	/// <summary>
+	/// The button a touch at the point reaches, or null.
+	/// </summary>
+	public static MenuButton getButtonAt(Vector2 point)
+	{
+		for (int i = s_buttons.Count - 1; i >= 0; i--)
+		{
+			MenuButton button = s_buttons[i];
+			if (button.active && button.isVisible && button.m_entityEngine.isInside(button.entityId, point))
+			{
+				return button;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

@@ -38,15 +38,12 @@ namespace UnityEngine
 		/// </summary>
 		private static string networkType()
 		{
-			foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
-			{
-				if (nic.OperationalStatus != OperationalStatus.Up || nic.NetworkInterfaceType == NetworkInterfaceType.Loopback)
-					continue;
-				if (nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
-					return "WIFI";
-				return nic.NetworkInterfaceType.ToString().Contains("Ethernet") ? "ETHERNET" : "MOBILE";
-			}
-			return "NONE";
+			NetworkInterface nic = Application.connectedInterface();
+			if (nic == null)
+				return "NONE";
+			if (nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211)
+				return "WIFI";
+			return nic.NetworkInterfaceType.ToString().Contains("Ethernet") ? "ETHERNET" : "MOBILE";
 		}
 	}
 }

@@ -14,13 +14,24 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
-				{
-					if (nic.OperationalStatus == OperationalStatus.Up && nic.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-						return nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || nic.NetworkInterfaceType == NetworkInterfaceType.Ethernet ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.ReachableViaCarrierDataNetwork;
-				}
-				return NetworkReachability.NotReachable;
+				NetworkInterface nic = connectedInterface();
+				if (nic == null)
+					return NetworkReachability.NotReachable;
+				return nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || nic.NetworkInterfaceType == NetworkInterfaceType.Ethernet ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.ReachableViaCarrierDataNetwork;
 			}
+		}
+
+		/// <summary>
+		/// This machine's first network interface that is up, the loopback aside; null when none.
+		/// </summary>
+		internal static NetworkInterface connectedInterface()
+		{
+			foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
+			{
+				if (nic.OperationalStatus == OperationalStatus.Up && nic.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+					return nic;
+			}
+			return null;
 		}
 
 		public static void Quit() { isQuitting = true; }
