@@ -64,7 +64,9 @@ public static class Program
 		switch (words[0])
 		{
 		case "tap":
-			Vector2 point = new Vector2(float.Parse(words[1]), float.Parse(words[2]));
+			if (words.Length < 3 || !float.TryParse(words[1], out float x) || !float.TryParse(words[2], out float y))
+				return false;
+			Vector2 point = new Vector2(x, y);
 			touch(point, TouchPhase.Began);
 			frame();
 			touch(point, TouchPhase.Ended);
@@ -90,7 +92,9 @@ public static class Program
 			frame();
 			return true;
 		case "wait":
-			for (int i = int.Parse(words[1]); i > 0 && !Application.isQuitting; i--)
+			if (words.Length < 2 || !int.TryParse(words[1], out int frames))
+				return false;
+			for (int i = frames; i > 0 && !Application.isQuitting; i--)
 				frame();
 			return true;
 		case "jetpack":

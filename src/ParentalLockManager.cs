@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The parental lock: while on, purchases and outside links ask an adult first. Whether this build
-/// offers the lock comes from the game's settings (the Settings resource, NAME=value lines).
+/// The parental lock's setting (kept in the options), and whether this build offers the lock, from
+/// the game's settings (the Settings resource, NAME=value lines).
 /// </summary>
 public class ParentalLockManager
 {
