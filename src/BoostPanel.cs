@@ -144,8 +144,8 @@ public class BoostPanel
 		{
 			return;
 		}
-		gameState.SetActiveBoost(m_selectedItem);
 		ItemManager.Instance.Activate(m_selectedItem);
+		gameState.SetActiveBoost(m_selectedItem);
 		if (m_selectedItem == ConsumableItemId.BLACK_HOLE)
 		{
 			Options.tracking_shop_boughtBlackHoleCount++;

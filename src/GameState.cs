@@ -244,10 +244,14 @@ public class GameState : State
 	}
 
 	/// <summary>
-	/// Puts the item in the first free boost slot.
+	/// Puts the item, once bought (active), in the first free boost slot.
 	/// </summary>
 	public void SetActiveBoost(ConsumableItemId id)
 	{
+		if (!ItemManager.Instance.m_activeItems.Contains(id))
+		{
+			return;
+		}
 		for (int i = 0; i < BOOST_SLOT_COUNT; i++)
 		{
 			if (SelectedBoosts[i] == ConsumableItemId.UNDEFINED)

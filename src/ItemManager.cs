@@ -22,11 +22,16 @@ public class ItemManager
 	public List<ConsumableItemId> m_activeItems = new List<ConsumableItemId>();
 
 	/// <summary>
-	/// Buys the item for the current try: pays its prize and makes it active.
+	/// Buys the item for the current try when the coins cover its prize: pays it and makes it active.
 	/// </summary>
 	public void Activate(ConsumableItemId id)
 	{
-		Options.AddCoins(-GameDataBank.Instance.ConsumableItemsConfiguration.GetConsumableItemConf(id).Prize, false, false);
+		int prize = GameDataBank.Instance.ConsumableItemsConfiguration.GetConsumableItemConf(id).Prize;
+		if (Options.s_coins < prize)
+		{
+			return;
+		}
+		Options.AddCoins(-prize, false, false);
 		Options.save();
 		m_activeItems.Add(id);
 	}

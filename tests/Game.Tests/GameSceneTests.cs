@@ -74,11 +74,14 @@ public class GameSceneTests : GameTest
 	[Fact]
 	public void BoostSlotsOpenThePanelAndTakeBoostsUntilResetEmptiesThem()
 	{
+		PlayerPrefs.SetInt("coins", 350);
 		start(1, 0);
 		tap(game.BoostSlotButtons[1]);
 		Assert.True(game.m_boostPanel.IsShown);
 
+		ItemManager.Instance.Activate(ConsumableItemId.BIG_FUEL_ORBS);
 		game.SetActiveBoost(ConsumableItemId.BIG_FUEL_ORBS);
+		ItemManager.Instance.Activate(ConsumableItemId.COIN_MAGNET);
 		game.SetActiveBoost(ConsumableItemId.COIN_MAGNET);
 		Assert.Equal(new[] { ConsumableItemId.BIG_FUEL_ORBS, ConsumableItemId.COIN_MAGNET, ConsumableItemId.UNDEFINED }, game.SelectedBoosts);
 		Assert.False(game.BoostSlotButtons[0].active);

@@ -249,8 +249,9 @@ public class SummaryTests : GameTest
 	}
 
 	[Fact]
-	public void UnderFourHundredCoinsTheReminderOpensTheGearShop()
+	public void UnderFourHundredCoinsTheReminderOpensTheGearShopAndBuysNothing()
 	{
+		PlayerPrefs.SetInt("coins", 100);
 		start(1, 0);
 		fly(0);
 		key("R1");
@@ -259,6 +260,9 @@ public class SummaryTests : GameTest
 
 		Assert.Same(scene.state_inGameGear, currentState());
 		Assert.Equal(2, GearShop.m_selectedCategory);
+		Assert.Equal(100, Options.s_coins);
+		Assert.Empty(ItemManager.Instance.m_activeItems);
+		Assert.Equal(ConsumableItemId.UNDEFINED, ((GameState)scene.state_game).SelectedBoosts[0]);
 	}
 
 	[Fact]
