@@ -103,6 +103,8 @@ public class GearShop : State
 	private void leave()
 	{
 		MSDKTracking.timeSpentInShop = MSDKTracking.calculateTimespentinShop();
+		MSDKTracking.shopTime += MSDKTracking.timeSpentInShop;
+		MSDKTracking.totalShopTime += MSDKTracking.timeSpentInShop;
 		MSDKTracking.logEvent_SHOP_EXIT();
 		MSDKTracking.battingLVLLeaving = RabbidItems.getBatItemLevel(false);
 		MSDKTracking.propelerLVLLeaving = RabbidItems.getRocketItemLevel(false);

@@ -178,8 +178,8 @@ public static class MSDKTracking
     /// <returns></returns>
     public static TimeSpan calculateTotalMenuTime()
     {
-        // These durations measure from the stored start time to now. A start time never set stays
-        // DateTime.MinValue, which gives a span of roughly the whole calendar age.
+        // These durations measure from the stored start time to now; enteredInMenuTime is set
+        // when the menu scene is entered.
         return (DateTime.Now - enteredInMenuTime);
     }
     /// <summary>
@@ -188,8 +188,7 @@ public static class MSDKTracking
     /// <returns></returns>
     public static TimeSpan calculateTotalPlayedTime()
     {
-        // firstLaunchTime starts at DateTime.MinValue, so this is only meaningful after it has
-        // been assigned.
+        // firstLaunchTime is set when the game starts.
         return (DateTime.Now - firstLaunchTime);
     }
     /// <summary>

@@ -63,6 +63,7 @@ public class Main : MonoBehaviour
 		m_sceneManager = new SceneManager();
 		UiNotifications.initAndLoadResources();
 		MSDKTracking.initializeCountryUniqueIdNetworkType();
+		MSDKTracking.firstLaunchTime = DateTime.Now;
 		MSDKTracking.logEvent_START_SESSION();
 		m_sceneManager.changeScene(m_startInGameScene ? (Scene)m_gameScene : m_menuScene);
 	}
@@ -73,6 +74,7 @@ public class Main : MonoBehaviour
 	public void Update()
 	{
 		Time.advance();
+		MSDKTracking.totalTimePlayed = MSDKTracking.SessionPlaytime = MSDKTracking.calculateTotalPlayedTime();
 		ControllerMapping.update();
 		FTouchManager.update();
 		MenuButton.updateButtons();
@@ -86,8 +88,16 @@ public class Main : MonoBehaviour
 		UiNotifications.updateVisuals();
 	}
 
+	/// <summary>
+	/// Leaves the menu scene, when the game quits from it, so that its time counts, then ends the
+	/// session.
+	/// </summary>
 	public void OnApplicationQuit()
 	{
+		if (m_sceneManager.getCurrentScene() == m_menuScene)
+		{
+			m_menuScene.exit();
+		}
 		MSDKTracking.logEvent_STOP_SESSION();
 	}
 

@@ -28,7 +28,19 @@ public class MenuScene : Scene
 
 	public override void enter()
 	{
+		MSDKTracking.enteredInMenuTime = System.DateTime.Now;
 		UiNotifications.setEntityEngine(m_uiEntityEngine);
 		m_stateMachine.changeState(state_mainMenu);
+	}
+
+	/// <summary>
+	/// Adds the time spent in the menu to the tracking's menu times.
+	/// </summary>
+	public override void exit()
+	{
+		base.exit();
+		System.TimeSpan timeInMenu = MSDKTracking.calculateTotalMenuTime();
+		MSDKTracking.menuTime += timeInMenu;
+		MSDKTracking.totalMenuTime += timeInMenu;
 	}
 }

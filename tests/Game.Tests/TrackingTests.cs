@@ -68,6 +68,25 @@ public class TrackingTests : GameTest
 	}
 
 	[Fact]
+	public void StopSessionReportsTheTimeSpentInTheMenuWhenTheGameQuitsFromIt()
+	{
+		start();
+		tap(UiNotifications.button1);
+		frame(12);
+		MSDKTracking.firstLaunchTime -= TimeSpan.FromMinutes(3);
+		MSDKTracking.enteredInMenuTime -= TimeSpan.FromMinutes(3);
+		tap(field<MenuButton>(Main.m_menuScene.state_mainMenu, "m_miscButton"));
+		frame();
+		tap(UiNotifications.button2);
+		Assert.True(UnityEngine.Application.isQuitting);
+		string output = log(() => m_main.OnApplicationQuit());
+
+		Assert.Contains("Analytics 2_STOP_SESSION ", output);
+		foreach (string time in new string[] { "GlobalPlaytime", "SessionPlaytime", " MenuTime", "TotalMenuTime" })
+			Assert.Contains(time + "=00:03:00", output);
+	}
+
+	[Fact]
 	public void PrecisedTimeKeepsTwoTruncatedDecimalsOnlyWhenThereIsAFraction()
 	{
 		Assert.Equal("00:00:00", MSDKTracking.getPrecisedTime(TimeSpan.Zero));
