@@ -139,13 +139,12 @@ public class BoostPanel
 		{
 			return;
 		}
-		int prize = GameDataBank.Instance.ConsumableItemsConfiguration.GetConsumableItemConf(m_selectedItem).Prize;
-		if (Options.s_coins < prize)
+		if (!ItemManager.Instance.Activate(m_selectedItem))
 		{
 			return;
 		}
-		ItemManager.Instance.Activate(m_selectedItem);
 		gameState.SetActiveBoost(m_selectedItem);
+		int prize = GameDataBank.Instance.ConsumableItemsConfiguration.GetConsumableItemConf(m_selectedItem).Prize;
 		if (m_selectedItem == ConsumableItemId.BLACK_HOLE)
 		{
 			Options.tracking_shop_boughtBlackHoleCount++;

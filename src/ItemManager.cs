@@ -23,17 +23,19 @@ public class ItemManager
 
 	/// <summary>
 	/// Buys the item for the current try when the coins cover its prize: pays it and makes it active.
+	/// Tells whether it was bought.
 	/// </summary>
-	public void Activate(ConsumableItemId id)
+	public bool Activate(ConsumableItemId id)
 	{
 		int prize = GameDataBank.Instance.ConsumableItemsConfiguration.GetConsumableItemConf(id).Prize;
 		if (Options.s_coins < prize)
 		{
-			return;
+			return false;
 		}
 		Options.AddCoins(-prize, false, false);
 		Options.save();
 		m_activeItems.Add(id);
+		return true;
 	}
 
 	/// <summary>
