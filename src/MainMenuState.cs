@@ -399,7 +399,7 @@ public class MainMenuState : State
 		if(m_optionsSubmenu.IsVisible && !m_optionButton.wasReleased) {
 			m_optionsSubmenu.setVisibility(false);
 			m_optionButton.setHighligtedBackground (false);
-			m_spriteEngine.addTweenToSprite(m_logoSpriteId, TweenProperty.local_rot, TweenStyle.out_elastic, new Vector3(0f, 0f, -40f), new Vector3(0f, 0f, 10f), 0.2f, 0f);
+			m_spriteEngine.addTweenToSprite(m_logoSpriteId, TweenProperty.local_rot, TweenStyle.out_elastic, new Vector3(0f, 0f, (m_parentalLockToggleButton != null || m_controllerHelpButton != null) ? -60 : -42f), new Vector3(0f, 0f, 10f), 0.2f, 0f);
 		}
 		if(m_miscSubmenu.IsVisible && !m_miscButton.wasReleased) {
 			m_miscButton.setHighligtedBackground(false);
@@ -647,7 +647,7 @@ public class MainMenuState : State
 			if(ControllerMapping.selectedButton.Equals("m_achievementButton") || ControllerMapping.selectedButton.Equals("m_leaderboardButton") || ControllerMapping.selectedButton.Equals("m_miscButton")) {
 				ControllerMapping.selectedButton = "m_miscButton";
 			}
-			if(ControllerMapping.selectedButton.Equals("m_sfxToggleButton") || ControllerMapping.selectedButton.Equals("m_musicToggleButton") || ControllerMapping.selectedButton.Equals("m_optionButton") || ControllerMapping.selectedButton.Equals("m_infoButton")) {
+			if(ControllerMapping.selectedButton.Equals("m_sfxToggleButton") || ControllerMapping.selectedButton.Equals("m_musicToggleButton") || ControllerMapping.selectedButton.Equals("m_optionButton") || ControllerMapping.selectedButton.Equals("m_infoButton") || ControllerMapping.selectedButton.Equals("m_controllerHelpButton")) {
 				ControllerMapping.selectedButton = "m_optionButton";
 			}
 			getMenuButton(ControllerMapping.selectedButton).setScale(0.6f);

@@ -312,6 +312,28 @@ public class MainMenuTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void APopUpOverTheControllerHelpEntryMovesTheSelectionToOptions()
+	{
+		PlayerPrefs.SetInt(Missions.getMissionIdString(0, 5) + "_hasSeenTutorial", 1);
+		Input.joystickNames = new string[] { "Gamepad" };
+		start();
+		key("B");
+		frame();
+		key("left");
+		key("left");
+		key("A");
+		frame();
+		for (int i = 0; i < 4; i++)
+			key("up");
+		Assert.Equal("m_controllerHelpButton", ControllerMapping.selectedButton);
+
+		frame(3);
+
+		Assert.Equal(PopupType.PromotionalPage, UiNotifications.popupType);
+		Assert.Equal("m_optionButton", ControllerMapping.selectedButton);
+	}
+
+	[Fact]
 	public void StreakWrapsAfterTheSeventhDayAndDrawsClaimedDaysDisabled()
 	{
 		lastClaim(36, 6);
