@@ -614,7 +614,7 @@ public class SummaryState : State
                                 m_scene.m_uiSpriteEngine.removeSprite(m_coinSpriteId);
                             m_coinSpriteId = -1;
                             if (m_rewardTextId > -1) 
-                                m_fontEngine.removeStringWithAnchor(m_rewardTextId);
+                                Main.m_fontEngineSmall.removeStringWithAnchor(m_rewardTextId);
                             m_rewardTextId = -1;
                             if (m_timerTextId > -1) 
                                 m_fontEngine.removeStringWithAnchor(m_timerTextId);
@@ -782,6 +782,7 @@ public class SummaryState : State
         {
             m_panel.destroy();
             m_panel = null;
+            m_shopButton = null;
         }
         if (m_missionCompleteRabbid != null)
             m_missionCompleteRabbid.destroy();
@@ -856,7 +857,7 @@ public class SummaryState : State
 			m_scene.m_uiSpriteEngine.removeSprite(m_coinSpriteId);
 		m_coinSpriteId = -1;
 		if (m_rewardTextId > -1) 
-			m_fontEngine.removeStringWithAnchor(m_rewardTextId);
+			Main.m_fontEngineSmall.removeStringWithAnchor(m_rewardTextId);
 		m_rewardTextId = -1;
 		if (m_timerTextId > -1) 
 			m_fontEngine.removeStringWithAnchor(m_timerTextId);
