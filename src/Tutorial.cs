@@ -558,8 +558,14 @@ public static class Tutorial
 								Tutorial.mIsBlockingTutorial = false;
 								GearShop.CanChangeCategory = true;
 								GearShop.CanUpgradeJetpack = true;
-								GearShop.m_coinCounter.m_button.setActive(true, true);
-								GearShop.m_headerBar.m_backButton.setActive(true, true);
+								if (GearShop.m_coinCounter.m_button != null)
+								{
+									GearShop.m_coinCounter.m_button.setActive(true, true);
+								}
+								if (GearShop.m_headerBar.m_backButton != null)
+								{
+									GearShop.m_headerBar.m_backButton.setActive(true, true);
+								}
 								if (GearShop.m_upgradeBat != null && GearShop.m_upgradeBat.m_button != null)
 								{
 									GearShop.m_upgradeBat.m_button.Blink(false);
