@@ -651,7 +651,7 @@ public static class UiNotifications
 			if (popupType == PopupType.GreetingImage)
 			{
 				// The id stored here is replaced a few lines below by the entity built from the
-				// sprite engine.
+				// sprite engine, once this one is removed.
 				UiNotifications.popupEntityId = UiNotifications.m_entityEngine.addEntity(EntityType.UiElement, origin);
 				Texture2D texture2D = Resources.Load(imageFilename) as Texture2D;
 				Material tutorialMaterial = ResourcesDataBank.Instance.TutorialMaterial;
@@ -661,6 +661,7 @@ public static class UiNotifications
 				// replaced for this.
 				FSpriteEngine fSpriteEngine = new FSpriteEngine(tutorialMaterial, Main.m_uiCam, 8, 10, texture2D.width, texture2D.height, true, false, null);
 				fSpriteEngine.addSprite(Vector2.zero, new FFrame(0f, 0f, (float)texture2D.width, (float)texture2D.height));
+				UiNotifications.m_entityEngine.removeEntity(UiNotifications.popupEntityId);
 				UiNotifications.popupEntityId = fSpriteEngine.createEntityFromEngineAndClear(UiNotifications.m_entityEngine, Vector2.zero);
 				fSpriteEngine.destroy();
 				// An invisible button with a zero frame and a 9999-unit touch area, so a tap
@@ -1538,7 +1539,7 @@ public static class UiNotifications
 			UiNotifications.popupOnScreen = false;
 			// The wait before the next pop-up is 10 update ticks. The 0 branch is tied to a button
 			// of the mission unlock choice being recorded.
-			if (s_currentPopup.type == PopupType.MissionUnlock2Choice && ((UiNotifications.button1 != null && ClickedButton1) || (UiNotifications.button2 != null && ClickedButton2) || (UiNotifications.button3 != null && ClickedButton3)))
+			if (s_currentPopup.type == PopupType.MissionUnlock2Choice && (ClickedButton1 || ClickedButton2 || ClickedButton3))
 			{
 				UiNotifications.nextPopupTimer = 0;
 			}
