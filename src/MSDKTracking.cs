@@ -142,7 +142,7 @@ public static class MSDKTracking
 
         // The Android bridge only exists on device; in the editor or on other platforms this
         // construction fails. The call needs the current activity as its argument.
-        AndroidJavaClass NetworkState = new AndroidJavaClass("com.valdemex.NetworkState");
+        using AndroidJavaClass NetworkState = new AndroidJavaClass("com.valdemex.NetworkState");
         using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -159,7 +159,7 @@ public static class MSDKTracking
     /// <returns></returns>
     public static string getAppVersion()
     {  
-        AndroidJavaClass NetworkState = new AndroidJavaClass("com.valdemex.NetworkState");
+        using AndroidJavaClass NetworkState = new AndroidJavaClass("com.valdemex.NetworkState");
         using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
             using (AndroidJavaObject obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
