@@ -55,7 +55,7 @@ public static class UiNotifications
 	/// Root entity of a MissionUnlock2Choice pop-up kept alive after one of its buttons was chosen.
 	/// A later Question pop-up removes it together with its own root.
 	/// </summary>
-	private static int popupMissionlUnlockEntityId = -1;
+	private static int popupMissionUnlockEntityId = -1;
 
 	private static FEntityEngine m_entityEngine;
 
@@ -101,7 +101,7 @@ public static class UiNotifications
 	
 	private static float s_spritePulseSpeed = 5f;
 	
-	private static Color s_texteWhileActionNotCompletedColor = Color.black;
+	private static Color s_textWhileActionNotCompletedColor = Color.black;
 
 	private static Color s_textMissionUnlockWhen3StarColor = Color.black;
 
@@ -545,7 +545,7 @@ public static class UiNotifications
 	/// </summary>
 	public static void addLevelUnlockNotification(string title, int levelId)
 	{
-		int queueIndex = UiNotifications.addPopupNotification(PopupType.LevelUnlock, title, string.Empty, Strings.@get(StringID.OK), null, PopupAction.None, false);
+		int queueIndex = UiNotifications.addPopupNotification(PopupType.LevelUnlock, title, string.Empty, Strings.get(StringID.OK), null, PopupAction.None, false);
 		if (queueIndex >= 0)
 		{
 			// val is written after queuing because addPopupNotification resets it to 0. A full
@@ -660,7 +660,7 @@ public static class UiNotifications
 				// entity and is destroyed right after. The shared tutorial material's texture is
 				// replaced for this.
 				FSpriteEngine fSpriteEngine = new FSpriteEngine(tutorialMaterial, Main.m_uiCam, 8, 10, texture2D.width, texture2D.height, true, false, null);
-				fSpriteEngine.addSprite(Vector2.zero, new FFrame(0f, 0f, (float)texture2D.width, (float)texture2D.height));
+				fSpriteEngine.addSprite(Vector2.zero, new FFrame(0f, 0f, texture2D.width, texture2D.height));
 				UiNotifications.m_entityEngine.removeEntity(UiNotifications.popupEntityId);
 				UiNotifications.popupEntityId = fSpriteEngine.createEntityFromEngineAndClear(UiNotifications.m_entityEngine, Vector2.zero);
 				fSpriteEngine.destroy();
@@ -669,7 +669,7 @@ public static class UiNotifications
 				UiNotifications.button1 = new MenuButton(new FFrame(0f, 0f, 0f, 0f), origin, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
 				UiNotifications.button1.setTouchArea(new Vector2(9999f, 9999f));
 				UiNotifications.button1.setOrder(1000);
-				UiNotifications.m_entityEngine.setEntityTouchRect(UiNotifications.popupEntityId, new Vector2((float)(Screen.width * 5), (float)(Screen.height * 5)), true);
+				UiNotifications.m_entityEngine.setEntityTouchRect(UiNotifications.popupEntityId, new Vector2(Screen.width * 5, Screen.height * 5), true);
 				UiNotifications.m_entityEngine.setEntityOrder(UiNotifications.popupEntityId, 500f);
 				UiNotifications.m_entityEngine.setEntityPhysicalScale(UiNotifications.popupEntityId, 0.5f * Main.m_globalSizeScale);
 				UiNotifications.m_entityEngine.setEntityVisualScale(UiNotifications.popupEntityId, 0f);
@@ -692,7 +692,7 @@ public static class UiNotifications
 					// entity. Only s_textId tracks it.
 					s_textId = UiNotifications.m_fontEngine.createString(text, new Vector2(0f, -100 * Main.m_realGlobalScale), 1.1f * Main.m_globalSizeScale * 0.5f, FAlign.CENTER, FAlign.CENTER);
 					UiNotifications.popupEntityId = -1;
-					UiNotifications.m_fontEngine.setStringColor(s_textId, s_texteWhileActionNotCompletedColor);
+					UiNotifications.m_fontEngine.setStringColor(s_textId, s_textWhileActionNotCompletedColor);
 				}
 				else
 				{
@@ -769,11 +769,11 @@ public static class UiNotifications
 					float scale = Main.m_globalSizeScale * 0.5f;
 					// The panel starts one half-panel above the middle of the screen height, and
 					// the whole entity slides down by one full panel height.
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					// The close button and other buttons are separate entities, so each gets the
 					// same slide tween as the panel to stay aligned with it.
@@ -819,11 +819,11 @@ public static class UiNotifications
 					UiNotifications.m_spriteEngine2.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					Vector2 closePos = new Vector2(258f, 155f) * scale + center;
 					UiNotifications.s_closeButton = new MenuButton(FrameData.get(SpriteFrame.POPUP_CLOSE), origin + closePos, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
@@ -844,12 +844,12 @@ public static class UiNotifications
 					int unlockBackgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center + new Vector2(0f, -50f) * scale, FrameData.get(SpriteFrame.POPUP_LEVEL_UNLOCK_BG));
 					UiNotifications.m_spriteEngine2.setSpriteOrder(unlockBackgroundId, -10, false);
 					UiNotifications.m_spriteEngine2.setSpriteScale(unlockBackgroundId, 1.2f * scale);
-					// val picks the planet sprite (121 + val + 2) and its name string (120 + val),
-					// so a level id outside the planet range yields a wrong or missing frame or
-					// string.
-					int planetId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, hudPlanetsSpriteEngine, center + new Vector2(0f, -50f) * scale, FrameData.get((SpriteFrame)(121 + val + 2)));
+					// val picks the planet sprite (SOLAR_SYSTEM_INGAME_ICON_1 + val + 2) and its name
+					// string (SOLAR_SYSTEM_1 + val), so a level id outside the planet range yields a
+					// wrong or missing frame or string.
+					int planetId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, hudPlanetsSpriteEngine, center + new Vector2(0f, -50f) * scale, FrameData.get(SpriteFrame.SOLAR_SYSTEM_INGAME_ICON_1 + val + 2));
 					hudPlanetsSpriteEngine.setSpriteScale(planetId, scale);
-					int planetNameId = UiNotifications.m_fontEngine2.createDropShadowString(Strings.@get((StringID)(120 + val)).ToUpper(), center + new Vector2(4f, -164f) * scale, fontScale, Color.white, FAlign.CENTER, FAlign.CENTER);
+					int planetNameId = UiNotifications.m_fontEngine2.createDropShadowString(Strings.get(StringID.SOLAR_SYSTEM_1 + val).ToUpper(), center + new Vector2(4f, -164f) * scale, fontScale, Color.white, FAlign.CENTER, FAlign.CENTER);
 					// Planet name is tilted 5 degrees and added without the flag used for the text
 					// boxes above.
 					UiNotifications.m_fontEngine2.rotateString(planetNameId, 5f);
@@ -879,12 +879,12 @@ public static class UiNotifications
 
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					Vector2 closePos = new Vector2(258f, 155f) * scale + center;
 					UiNotifications.s_closeButton = new MenuButton(FrameData.get(SpriteFrame.POPUP_CLOSE), origin + closePos, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
@@ -950,11 +950,11 @@ public static class UiNotifications
 					UiNotifications.m_spriteEngine2.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					Vector2 closePos = new Vector2(258f, 155f) * scale + center;
 					UiNotifications.s_closeButton = new MenuButton(FrameData.get(SpriteFrame.POPUP_CLOSE), origin + closePos, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
@@ -1007,11 +1007,11 @@ public static class UiNotifications
 					UiNotifications.m_spriteEngine2.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					Vector2 closePos = new Vector2(258f, 155f) * scale + center;
 					UiNotifications.s_closeButton = new MenuButton(FrameData.get(SpriteFrame.POPUP_CLOSE), origin + closePos, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
@@ -1094,17 +1094,17 @@ public static class UiNotifications
 				{
 					// The coin counter lives in the game scene's UI engines and is destroyed in
 					// removePopupNotification.
-					m_coinCounter = new CoinCounter(new Vector2((float)Screen.width * 0.5f - 75f * Main.m_globalSizeScale, (float)Screen.height * 0.5f - 18f * Main.m_globalSizeScale), Main.m_gameScene.m_uiEntityEngine, Main.m_gameScene.m_uiSpriteEngine, Main.m_fontEngineSmall, 0.25f, Main.m_gameScene.m_shopSpriteEngine, Main.m_gameScene.m_missionCoinsEarned);
+					m_coinCounter = new CoinCounter(new Vector2(Screen.width * 0.5f - 75f * Main.m_globalSizeScale, Screen.height * 0.5f - 18f * Main.m_globalSizeScale), Main.m_gameScene.m_uiEntityEngine, Main.m_gameScene.m_uiSpriteEngine, Main.m_fontEngineSmall, 0.25f, Main.m_gameScene.m_shopSpriteEngine, Main.m_gameScene.m_missionCoinsEarned);
 					int overlayId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, Vector2.zero, FrameData.get(SpriteFrame.POPUP_BLACK_OVERLAY));
 					UiNotifications.m_spriteEngine2.setSpriteDimensions(overlayId, Screen.width * 5, Screen.height * 5);
 					UiNotifications.m_spriteEngine2.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					Vector2 closePos = new Vector2(258f, 155f) * scale + center;
 					UiNotifications.s_closeButton = new MenuButton(FrameData.get(SpriteFrame.POPUP_CLOSE), origin + closePos, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
@@ -1130,7 +1130,7 @@ public static class UiNotifications
 					UiNotifications.m_entityEngine.addEntitySprite(UiNotifications.popupEntityId, textId, UiNotifications.m_fontEngine.m_spriteEngine, true);
 					UiNotifications.m_fontEngine.setStringColor(textId, ToolBox.getDoubleColor(108, 0, 117, 255));
 
-					string blackHoleDescription = Strings.@get(StringID.IGS_ITEM_BLACK_HOLE_DESCRIPTION);
+					string blackHoleDescription = Strings.get(StringID.IGS_ITEM_BLACK_HOLE_DESCRIPTION);
 					Vector2 descriptionPos = new Vector2(0f, center.y - 150f * scale);
 					int shadowDescriptionId = UiNotifications.m_fontEngine.createTextBox(blackHoleDescription, descriptionPos + new Vector2(-1f, 1f), fontScale, FAlign.CENTER, FAlign.CENTER, 500f * scale, false);
 					UiNotifications.m_entityEngine.addEntitySprite(UiNotifications.popupEntityId, shadowDescriptionId, UiNotifications.m_fontEngine.m_spriteEngine, true);
@@ -1174,11 +1174,11 @@ public static class UiNotifications
 					UiNotifications.m_spriteEngine5.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND_DAILYBONUS);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine5, center, backgroundFrame);
 					UiNotifications.m_spriteEngine5.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine5.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine5.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine5.m_sprites[backgroundId].globalPos + slide;
 
 					// text carries the number of days already earned. Convert.ToInt16 throws if it
@@ -1246,11 +1246,11 @@ public static class UiNotifications
 					UiNotifications.m_spriteEngine2.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine2, center, backgroundFrame);
 					UiNotifications.m_spriteEngine2.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine2.m_sprites[backgroundId].globalPos + slide;
 					Vector2 closePos = new Vector2(258f, 155f) * scale + center;
 					UiNotifications.s_closeButton = new MenuButton(FrameData.get(SpriteFrame.POPUP_CLOSE), origin + closePos, 0.5f, UiNotifications.m_entityEngine, UiNotifications.m_spriteEngine2, FAlign.CENTER, FAlign.CENTER, false);
@@ -1273,14 +1273,14 @@ public static class UiNotifications
 					}
 					if (itemFrame == SpriteFrame.RABBIDS_PROMOTIONAL_ITEM)
 					{
-						int intemEntityId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine4, center + itemOffset, FrameData.get(itemFrame));
-						UiNotifications.m_spriteEngine4.setSpriteScale(intemEntityId, 1.8f * scale);
+						int itemEntityId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine4, center + itemOffset, FrameData.get(itemFrame));
+						UiNotifications.m_spriteEngine4.setSpriteScale(itemEntityId, 1.8f * scale);
 					}
 					else
 					{
-						int intemEntityId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine4, center + itemOffset, FrameData.get(itemFrame));
-						UiNotifications.m_spriteEngine4.setSpriteOrder(intemEntityId, -10, false);
-						UiNotifications.m_spriteEngine4.setSpriteScale(intemEntityId, 1.8f * scale);
+						int itemEntityId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine4, center + itemOffset, FrameData.get(itemFrame));
+						UiNotifications.m_spriteEngine4.setSpriteOrder(itemEntityId, -10, false);
+						UiNotifications.m_spriteEngine4.setSpriteScale(itemEntityId, 1.8f * scale);
 					}
 					
 					
@@ -1330,11 +1330,11 @@ public static class UiNotifications
 					UiNotifications.m_spriteEngine5.setSpriteColor(overlayId, new Color(0f, 0f, 0f, 0.7f), true);
 					FFrame backgroundFrame = FrameData.get(SpriteFrame.POPUP_BACKGROUND_DAILYBONUS);
 					float scale = Main.m_globalSizeScale * 0.5f;
-					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + (float)Screen.height * 0.5f);
+					Vector2 center = new Vector2(0f, backgroundFrame.height * 0.5f * scale + Screen.height * 0.5f);
 					int backgroundId = UiNotifications.m_entityEngine.createEntitySprite(UiNotifications.popupEntityId, UiNotifications.m_spriteEngine5, center, backgroundFrame);
 					UiNotifications.m_spriteEngine5.setSpriteScale(backgroundId, scale);
 					Vector2 slide = new Vector2(0f, -backgroundFrame.height * scale);
-					Vector2 originalPos = (Vector2)UiNotifications.m_spriteEngine5.m_sprites[backgroundId].globalPos;
+					Vector2 originalPos = UiNotifications.m_spriteEngine5.m_sprites[backgroundId].globalPos;
 					Vector2 endPos = (Vector2)UiNotifications.m_spriteEngine5.m_sprites[backgroundId].globalPos + slide;
 					
 
@@ -1360,15 +1360,15 @@ public static class UiNotifications
 			// pop-up sound.
 			if (popupType == PopupType.GreetingImage)
 			{
-				Main.m_soundEngine.playSound(AudioStorage.@get(HSound.CAT_FLY01), 1f, false, 50000f, "Laugh", false);
+				Main.m_soundEngine.playSound(AudioStorage.get(HSound.CAT_FLY01), 1f, false, 50000f, "Laugh", false);
 			}
 			else if (popupType == PopupType.LevelUnlock)
 			{
-				Main.m_soundEngine.playSound(AudioStorage.@get(HSound.UI_NEWMISSION_01), 1f, false, -1f, null, false);
+				Main.m_soundEngine.playSound(AudioStorage.get(HSound.UI_NEWMISSION_01), 1f, false, -1f, null, false);
 			}
 			else
 			{
-				Main.m_soundEngine.playSound(AudioStorage.@get(HSound.SFX_POPUP), 1f, false, -1f, null, false);
+				Main.m_soundEngine.playSound(AudioStorage.get(HSound.SFX_POPUP), 1f, false, -1f, null, false);
 			}
 			// State is committed only after the visuals are built. The early returns above leave
 			// nothing marked as shown.
@@ -1501,13 +1501,13 @@ public static class UiNotifications
 				// follow-up Question. That Question later removes both roots together.
 				if (s_currentPopup.type == PopupType.MissionUnlock2Choice && ((UiNotifications.button1 != null && ClickedButton1) || (UiNotifications.button2 != null && ClickedButton2) || (UiNotifications.button3 != null && ClickedButton3)))
 				{
-					popupMissionlUnlockEntityId = UiNotifications.popupEntityId;
+					popupMissionUnlockEntityId = UiNotifications.popupEntityId;
 				}
-				else if (s_currentPopup.type == PopupType.Question && UiNotifications.popupMissionlUnlockEntityId != -1)
+				else if (s_currentPopup.type == PopupType.Question && UiNotifications.popupMissionUnlockEntityId != -1)
 				{
 					UiNotifications.m_entityEngine.removeEntity(UiNotifications.popupEntityId);
-					UiNotifications.m_entityEngine.removeEntity(UiNotifications.popupMissionlUnlockEntityId);
-					UiNotifications.popupMissionlUnlockEntityId = -1;
+					UiNotifications.m_entityEngine.removeEntity(UiNotifications.popupMissionUnlockEntityId);
+					UiNotifications.popupMissionUnlockEntityId = -1;
 				}
 				else
 				{
