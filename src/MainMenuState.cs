@@ -85,17 +85,17 @@ public class MainMenuState : State
 			FFrame tvFrame = FrameData.get(SpriteFrame.TS_TV);
 			m_tvButton = new MenuButton(tvFrame, new Vector2(m_optionButton.originalPosition.x + 70f * Main.m_globalSizeScale, -Screen.height/2f + 21f*Main.m_globalSizeScale), 0.5f, m_entityEngine, m_spriteEngine, FAlign.CENTER, FAlign.CENTER, false);
 			m_tvButton.setPressedFrame(FrameData.get(SpriteFrame.TV_BUTTON_HIGHLIGHTED));
-			int txtID = m_tvButton.addText(Strings.get(StringID.ABOUT_BUTTON), new Vector2(1.0f, 3) * Main.m_globalSizeScale, 0.8f * Main.m_globalSizeScale, m_fontEngine);
-			m_fontEngine.rotateString(txtID, 5);
-			m_fontEngine.setStringColor(txtID, ToolBox.getDoubleColor(89, 1, 97, 255));
+			int tvTxtID = m_tvButton.addText(Strings.get(StringID.ABOUT_BUTTON), new Vector2(1.0f, 3) * Main.m_globalSizeScale, 0.8f * Main.m_globalSizeScale, m_fontEngine);
+			m_fontEngine.rotateString(tvTxtID, 5);
+			m_fontEngine.setStringColor(tvTxtID, ToolBox.getDoubleColor(89, 1, 97, 255));
 			m_tvButton.setVisibility(false);
 		}
-		FFrame newsFrame = FrameData.get(SpriteFrame.TS_TV);
-		m_supportButton = new MenuButton(newsFrame, new Vector2(m_optionButton.originalPosition.x - 5.0f * Main.m_globalSizeScale, Screen.height/2f - 21f*Main.m_globalSizeScale), 0.5f, m_entityEngine, m_spriteEngine, FAlign.CENTER, FAlign.CENTER, false);
+		FFrame supportFrame = FrameData.get(SpriteFrame.TS_TV);
+		m_supportButton = new MenuButton(supportFrame, new Vector2(m_optionButton.originalPosition.x - 5.0f * Main.m_globalSizeScale, Screen.height/2f - 21f*Main.m_globalSizeScale), 0.5f, m_entityEngine, m_spriteEngine, FAlign.CENTER, FAlign.CENTER, false);
 		m_supportButton.setPressedFrame(FrameData.get(SpriteFrame.TV_BUTTON_HIGHLIGHTED));
-		int txtID_ = m_supportButton.addText(Strings.get(StringID.SUPPORT_BUTTON), new Vector2(1.0f, 6) * Main.m_globalSizeScale, 0.8f * Main.m_globalSizeScale, m_fontEngine);
-		m_fontEngine.setStringColor(txtID_, ToolBox.getDoubleColor(89, 1, 97, 255));
-		m_fontEngine.rotateString(txtID_, 183);
+		int supportTxtID = m_supportButton.addText(Strings.get(StringID.SUPPORT_BUTTON), new Vector2(1.0f, 6) * Main.m_globalSizeScale, 0.8f * Main.m_globalSizeScale, m_fontEngine);
+		m_fontEngine.setStringColor(supportTxtID, ToolBox.getDoubleColor(89, 1, 97, 255));
+		m_fontEngine.rotateString(supportTxtID, 183);
 		m_supportButton.setVisibility(false);
 		m_supportButton.setRotation(175);
 		FFrame playFrame = FrameData.get(SpriteFrame.MENU1_PLAY_BUTTON);
@@ -105,9 +105,9 @@ public class MainMenuState : State
 		FFrame miscFrame = FrameData.get(SpriteFrame.TS_MISC);
 		m_miscButton = new MenuButton(miscFrame, new Vector2(Main.isAmazonSetTopBox ? -140 * Main.m_globalSizeScale : Screen.width / 2f - 35f * Main.m_globalSizeScale, -Screen.height / 2f + 27f * Main.m_globalSizeScale), 0.5f, m_entityEngine, m_spriteEngine, FAlign.CENTER, FAlign.CENTER, false);
 		m_miscButton.setPressedFrame(FrameData.get(SpriteFrame.MISC_BUTTON_HIGHLIGHTED));
-        int txtID2 = m_miscButton.addText(Strings.get(StringID.QUIT_GAME_BUTTON), new Vector2(0.5f, 7f) * Main.m_globalSizeScale, 0.8f * Main.m_globalSizeScale, m_fontEngine);
-		m_fontEngine.setStringColor(txtID2, s_buttonTextColor);
-		m_fontEngine.rotateString(txtID2, -2);
+        int miscTxtID = m_miscButton.addText(Strings.get(StringID.QUIT_GAME_BUTTON), new Vector2(0.5f, 7f) * Main.m_globalSizeScale, 0.8f * Main.m_globalSizeScale, m_fontEngine);
+		m_fontEngine.setStringColor(miscTxtID, s_buttonTextColor);
+		m_fontEngine.rotateString(miscTxtID, -2);
 		m_miscButton.setVisibility(false);
 
 		FSpriteEngine bgEngine = Main.m_menuScene.m_UIBackgroundSpriteEngine;
@@ -127,9 +127,9 @@ public class MainMenuState : State
 		m_musicToggleButton.setState(Options.pref_musicOn, FrameData.get(SpriteFrame.TS_OFF), new Vector2(0, -5 * Main.m_globalSizeScale));
 		if(ParentalLockManager.Instance.ParentalCheckEnabled)
 		{
-			FFrame parlock = FrameData.get(SpriteFrame.TS_LOCK_BUTTON);
+			FFrame parentalLockFrame = FrameData.get(SpriteFrame.TS_LOCK_BUTTON);
 			buttonPosition = buttonPosition + new Vector2(0, m_musicToggleButton.RealHeight);
-			m_parentalLockToggleButton = m_optionsSubmenu.addButton(parlock, buttonPosition);
+			m_parentalLockToggleButton = m_optionsSubmenu.addButton(parentalLockFrame, buttonPosition);
 			m_parentalLockToggleButton.addBackground(bgFrame, bgEngine, 0f, 0f);
 			m_parentalLockToggleButton.setState(Options.ParentalLock, FrameData.get(SpriteFrame.TS_OFF), new Vector2(0, -5 * Main.m_globalSizeScale));
 		}
@@ -181,7 +181,7 @@ public class MainMenuState : State
 		float logoMotionDuration = 0.125f;
 		float logoMotionDelay = logoMotionDuration;
 		Vector3 logoInitPos = new Vector3 (0 ,-Screen.height, 0);
-		Vector3 logoFinalPos = (Vector3)((new Vector2 (-110f, 95f)*0.5f) * Main.m_globalSizeScale);
+		Vector3 logoFinalPos = (new Vector2 (-110f, 95f)*0.5f) * Main.m_globalSizeScale;
 
 		m_logoSpriteId = m_spriteEngine.addSprite(logoInitPos, logoFrame);
 		m_spriteEngine.setSpriteScale(m_logoSpriteId, logoInitialScale);
@@ -304,9 +304,10 @@ public class MainMenuState : State
 				{
 					PlayerPrefs.SetInt("PromotionalItem_" + IAP.promotionalItem[itemID], 1);
 					UiNotifications.nextPopupTimer = 0;
-					// String IDs from 323 and IAP types from 12 are laid out in the same order as
-					// IAP.promotionalItem, so itemID picks all three in parallel.
-					UiNotifications.addPopupNotification(PopupType.PromotionalPage, IAP.promotionalItem[itemID], Strings.get((StringID)(323 + itemID)),
+					// String IDs from PROMOTIONAL_PAGE_RABBIDS and IAP types from PromotionalCharacters
+					// are laid out in the same order as IAP.promotionalItem, so itemID picks all three
+					// in parallel.
+					UiNotifications.addPopupNotification(PopupType.PromotionalPage, IAP.promotionalItem[itemID], Strings.get(StringID.PROMOTIONAL_PAGE_RABBIDS + itemID),
 					                                     string.Empty, string.Empty, PopupAction.None,false, null, null, delegate(bool p_beforeDisplay) {
 						if(p_beforeDisplay)
 						{
@@ -316,7 +317,7 @@ public class MainMenuState : State
 						{
 							if(UiNotifications.ClickedButton2)
 							{
-								IAP.charge((IAP.Type)(12 + itemID), 0);
+								IAP.charge(IAP.Type.PromotionalCharacters + itemID, 0);
 							}
 							// hasShowAllPopups gates the play and misc actions in execute, so they
 							// stay inert until the promotional step has finished one way or
@@ -424,7 +425,7 @@ public class MainMenuState : State
 			return null;
 	}
 
-	private FFrame getHightlightButtonFrame(string button) {
+	private FFrame getHighlightButtonFrame(string button) {
 		if(button == "m_sfxToggleButton")
 			return FrameData.get(SpriteFrame.SFX_HIGHLIGHTED);
 		else if(button == "m_musicToggleButton")
@@ -470,8 +471,8 @@ public class MainMenuState : State
 		Debug.Log ("Quavevan " + nextButton + " is null " + (tssButton == null));
 		if(tssButton != null) {
 			if(getSubMenuButton(ControllerMapping.selectedButton) != null)
-				setOverlay(getSubMenuButton(ControllerMapping.selectedButton), false, getHightlightButtonFrame(ControllerMapping.selectedButton), Vector2.zero);
-			setOverlay(tssButton, true, getHightlightButtonFrame(nextButton), Vector2.zero);
+				setOverlay(getSubMenuButton(ControllerMapping.selectedButton), false, getHighlightButtonFrame(ControllerMapping.selectedButton), Vector2.zero);
+			setOverlay(tssButton, true, getHighlightButtonFrame(nextButton), Vector2.zero);
 		}
 	}
 
@@ -546,12 +547,12 @@ public class MainMenuState : State
 		Debug.Log("Uinotification controller  selectedButton " + currentButton + " nextButton " + nextButton);
 		if(nextButton != string.Empty)
 		{
-			MenuButton btnT = getMenuButton(currentButton);
-			btnT.setScale(0.5f);
-			btnT.setHighligtedBackground(false);
-			btnT = getMenuButton(nextButton);
-			btnT.setScale(0.6f);
-			btnT.setHighligtedBackground(true);
+			MenuButton button = getMenuButton(currentButton);
+			button.setScale(0.5f);
+			button.setHighligtedBackground(false);
+			button = getMenuButton(nextButton);
+			button.setScale(0.6f);
+			button.setHighligtedBackground(true);
 			ControllerMapping.selectedButton = nextButton;
 		}
 	}
@@ -759,7 +760,7 @@ public class MainMenuState : State
 		// may be null.
 		if (this.m_parentalLockToggleButton != null && this.m_parentalLockToggleButton.m_button.wasReleased)
 		{
-			ParentalLockManager.Instance.OnToggleParentalLockRequested((ParentalLockManager.ParentalCheckCallbackDelegate) null);
+			ParentalLockManager.Instance.OnToggleParentalLockRequested(null);
 		}
 
 		if(m_sfxToggleButton.m_button.wasReleased)
@@ -827,24 +828,24 @@ public class MainMenuState : State
 	/// </summary>
 	public int getRandomPromotionalItemID()
 	{
-		System.Collections.ArrayList testRandom = new System.Collections.ArrayList();
-		int[] tempRandoms = new int[3];
+		System.Collections.ArrayList remainingIndices = new System.Collections.ArrayList();
+		int[] shuffledIndices = new int[3];
 		for(int i = 0; i < 3; i++)
 		{
-			testRandom.Add(i);
+			remainingIndices.Add(i);
 		}
 		for(int ii = 0; ii < 3; ii++)
 		{
-			int randomInt = UnityEngine.Random.Range(0, testRandom.Count);
-			tempRandoms[ii] = (int)testRandom[randomInt];
-			testRandom.RemoveAt(randomInt);
+			int randomInt = UnityEngine.Random.Range(0, remainingIndices.Count);
+			shuffledIndices[ii] = (int)remainingIndices[randomInt];
+			remainingIndices.RemoveAt(randomInt);
 		}
 		
-		for(int quantities = 0; quantities < 3; quantities++)
+		for(int i = 0; i < 3; i++)
 		{
-			if(PlayerPrefs.GetInt("PromotionalItem_" + IAP.promotionalItem[tempRandoms[quantities]]) == 0)
+			if(PlayerPrefs.GetInt("PromotionalItem_" + IAP.promotionalItem[shuffledIndices[i]]) == 0)
 			{
-				return tempRandoms[quantities];
+				return shuffledIndices[i];
 			}
 		}
 		//no popup
