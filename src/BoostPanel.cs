@@ -26,7 +26,7 @@ public class BoostPanel
 		m_selectedItem = id;
 		foreach (KeyValuePair<ConsumableItemId, MenuButton> entry in MenuButtons)
 		{
-			entry.Value.setHighligtedBackground(entry.Key == id);
+			entry.Value.setHighlightedBackground(entry.Key == id);
 		}
 		if (!IsShown)
 		{

@@ -201,7 +201,7 @@ public class MainMenuState : State
 		if (ControllerMapping.isControllerConnected()) {
 			//Set the default button to enlarged
 			getMenuButton(ControllerMapping.selectedButton).setScale(0.6f);
-			getMenuButton(ControllerMapping.selectedButton).setHighligtedBackground(true);
+			getMenuButton(ControllerMapping.selectedButton).setHighlightedBackground(true);
 		}
 
 		ControllerMapping.loadControllerMappings("UiNotifications");
@@ -377,14 +377,14 @@ public class MainMenuState : State
 	private void setSelectedButton(string selectedButton)
 	{
 		if(getMenuButton(ControllerMapping.selectedButton) != null) {
-			getMenuButton(ControllerMapping.selectedButton).setHighligtedBackground(false);
+			getMenuButton(ControllerMapping.selectedButton).setHighlightedBackground(false);
 			// The selected button is only shrunk back when no key went down this frame, so a
 			// controller press keeps the enlarged look.
 			if(!Input.anyKeyDown)
 					getMenuButton(ControllerMapping.selectedButton).setScale(0.5f);
 		}
 		ControllerMapping.selectedButton = selectedButton;
-		getMenuButton (selectedButton).setHighligtedBackground (ControllerMapping.isControllerConnected ());
+		getMenuButton (selectedButton).setHighlightedBackground (ControllerMapping.isControllerConnected ());
 		// Clears any controller highlight overlay on the info button before the selection moves.
 		setOverlay (m_infoButton, false, FrameData.get (SpriteFrame.INFO_HIGHLIGHTED), Vector2.zero);
 		if(!Input.anyKeyDown)
@@ -399,11 +399,11 @@ public class MainMenuState : State
 	private void setSubmenu() {
 		if(m_optionsSubmenu.IsVisible && !m_optionButton.wasReleased) {
 			m_optionsSubmenu.setVisibility(false);
-			m_optionButton.setHighligtedBackground (false);
+			m_optionButton.setHighlightedBackground (false);
 			m_spriteEngine.addTweenToSprite(m_logoSpriteId, TweenProperty.local_rot, TweenStyle.out_elastic, new Vector3(0f, 0f, (m_parentalLockToggleButton != null || m_controllerHelpButton != null) ? -60 : -42f), new Vector3(0f, 0f, 10f), 0.2f, 0f);
 		}
 		if(m_miscSubmenu.IsVisible && !m_miscButton.wasReleased) {
-			m_miscButton.setHighligtedBackground(false);
+			m_miscButton.setHighlightedBackground(false);
 			m_miscSubmenu.setVisibility(false);
 		}
 	}
@@ -502,9 +502,9 @@ public class MainMenuState : State
 				MenuButton btn = getMenuButton( nextButton);
 				if(btn.active && btn.isVisible) {
 					getMenuButton(selectedButton).setScale(0.5f);
-					getMenuButton(selectedButton).setHighligtedBackground(false);
+					getMenuButton(selectedButton).setHighlightedBackground(false);
 					btn.setScale(0.6f);
-					btn.setHighligtedBackground(true);
+					btn.setHighlightedBackground(true);
 				}
 				// Moving sideways leaves the submenu column, so the open submenus are closed.
 				if(direction == "left" || direction == "right") {
@@ -549,10 +549,10 @@ public class MainMenuState : State
 		{
 			MenuButton button = getMenuButton(currentButton);
 			button.setScale(0.5f);
-			button.setHighligtedBackground(false);
+			button.setHighlightedBackground(false);
 			button = getMenuButton(nextButton);
 			button.setScale(0.6f);
-			button.setHighligtedBackground(true);
+			button.setHighlightedBackground(true);
 			ControllerMapping.selectedButton = nextButton;
 		}
 	}
@@ -584,9 +584,9 @@ public class MainMenuState : State
 				// In the exit confirmation, button2 confirms and button1 cancels.
 				if(UiNotifications.popupOnScreen && UiNotifications.popupType == PopupType.ExitConfirmation){
 					if(ControllerMapping.selectedButton.Equals("button2")) {
-						UiNotifications.isOkPRessed = true;
+						UiNotifications.isOkPressed = true;
 					} else if(ControllerMapping.selectedButton.Equals("button1")) {
-						UiNotifications.isCancelPRessed = true;
+						UiNotifications.isCancelPressed = true;
 					}
 				} else if(!UiNotifications.popupOnScreen) {
 					getMenuButton(ControllerMapping.selectedButton).wasReleased = true;
@@ -623,13 +623,13 @@ public class MainMenuState : State
 			{
 				if(UiNotifications.popupType == PopupType.ExitConfirmation)
 				{
-					UiNotifications.isCancelPRessed = true;
+					UiNotifications.isCancelPressed = true;
 				}
 			}
 			else
 			{
 				Main.BACK_KEY_PRESSED = false;
-				getMenuButton(ControllerMapping.selectedButton).setHighligtedBackground(false);
+				getMenuButton(ControllerMapping.selectedButton).setHighlightedBackground(false);
 				// Focus is reset to play before the exit popup, so navigation starts from a known
 				// button after it closes.
 				setSelectedButton("m_playButton");

@@ -97,7 +97,7 @@ public class MenuButton
 		pressedFrame = frame;
 	}
 
-	public void setHighligtedBackground(bool highlighted)
+	public void setHighlightedBackground(bool highlighted)
 	{
 		isHighlighted = highlighted;
 	}

@@ -361,7 +361,7 @@ public class SummaryState : State
         // The selected button is drawn at 0.6 against the normal 0.5. The default button for this
         // substate must be one created in enter, or this dereferences null.
         getMenuButton(ControllerMapping.selectedButton).setScale(0.6f);
-        getMenuButton(ControllerMapping.selectedButton).setHighligtedBackground(true);
+        getMenuButton(ControllerMapping.selectedButton).setHighlightedBackground(true);
     }
 
     /// <summary>
@@ -396,12 +396,12 @@ public class SummaryState : State
             {
                 Main.m_soundEngine.playSound(AudioStorage.get(HSound.ITEM_UPGRADE_1), 1f);
                 getMenuButton(ControllerMapping.selectedButton).setScale(0.5f);
-                getMenuButton(ControllerMapping.selectedButton).setHighligtedBackground(false);
+                getMenuButton(ControllerMapping.selectedButton).setHighlightedBackground(false);
 
                 ControllerMapping.selectedButton = nextMenu;
 
                 menuButton.setScale(0.6f);
-                menuButton.setHighligtedBackground(true);
+                menuButton.setHighlightedBackground(true);
             }
             else
                 selectMenuButton(nextMenu, direction);

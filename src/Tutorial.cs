@@ -23,7 +23,7 @@ public static class Tutorial
 	/// Set once the clear-fuel hint has been queued after the first launch in mission 3, so it is
 	/// queued only once per session.
 	/// </summary>
-	private static bool s_hasLaunchBefoteRefill;
+	private static bool s_hasLaunchBeforeRefill;
 
 	private static bool s_hasSeenRefillTuto;
 
@@ -103,12 +103,12 @@ public static class Tutorial
 				{
 					if (!Tutorial.s_hasSeenRefillTuto)
 					{
-						if (!Tutorial.s_hasLaunchBefoteRefill && Main.m_gameScene.m_flyingRabbid.m_hasBeenLaunched)
+						if (!Tutorial.s_hasLaunchBeforeRefill && Main.m_gameScene.m_flyingRabbid.m_hasBeenLaunched)
 						{
 							// Unlike the refill hint below, this one is queued with a delay of 10.
 							UiNotifications.nextPopupTimer = 10;
 							UiNotifications.AddTextUntilActionCompleted(Strings.get(StringID.TUTO_CLEAR_FUEL), PopupAction.Touch, true, null, null, null, -20f * Main.m_globalSizeScale, -110f * Main.m_globalSizeScale, 260f * Main.m_globalSizeScale, 60f * Main.m_globalSizeScale);
-							Tutorial.s_hasLaunchBefoteRefill = true;
+							Tutorial.s_hasLaunchBeforeRefill = true;
 						}
 						// Fires on the first time the tank empties. The flag and the PlayerPrefs
 						// key set below stop it firing again.

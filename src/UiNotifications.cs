@@ -144,9 +144,9 @@ public static class UiNotifications
 		}
 	}
 	
-	public static bool isOkPRessed = false;
+	public static bool isOkPressed = false;
 	
-	public static bool isCancelPRessed = false;
+	public static bool isCancelPressed = false;
 
 	/// <summary>
 	/// Counters captured by callers before an action pop-up is queued. HasActionPopupToBeRemoved
@@ -356,17 +356,17 @@ public static class UiNotifications
 				}
 				break;
 			case PopupType.ExitConfirmation:
-				// isOkPRessed and isCancelPRessed let other code confirm or cancel this dialog
+				// isOkPressed and isCancelPressed let other code confirm or cancel this dialog
 				// without going through its buttons.
-				if (button2.wasReleased || isOkPRessed)
+				if (button2.wasReleased || isOkPressed)
 				{
 					Application.Quit();
 				}
-				if ((s_closeButton != null && (s_closeButton.wasReleased || Main.BACK_KEY_PRESSED)) || (button1 != null && (button1.wasReleased || Main.BACK_KEY_PRESSED) || isCancelPRessed))
+				if ((s_closeButton != null && (s_closeButton.wasReleased || Main.BACK_KEY_PRESSED)) || (button1 != null && (button1.wasReleased || Main.BACK_KEY_PRESSED) || isCancelPressed))
 				{
 					// After a cancelled exit, controller focus returns to the play button.
 					ControllerMapping.selectedButton = "m_playButton";
-					isCancelPRessed = false;
+					isCancelPressed = false;
 					removePopupNotification();
 				}
 				break;
@@ -935,7 +935,7 @@ public static class UiNotifications
 					if (ControllerMapping.isControllerConnected())
 					{
 						button2.setScale(0.6f);
-						button2.setHighligtedBackground(true);
+						button2.setHighlightedBackground(true);
 						ControllerMapping.selectedButton = "button2";
 					}
 				}
