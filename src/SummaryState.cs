@@ -201,7 +201,7 @@ public class SummaryState : State
 
 
 
-            // Add tiem
+            // Add time
             addTimerText();
 
 
@@ -280,7 +280,7 @@ public class SummaryState : State
                 UiNotifications.nextPopupTimer = 20;
                 // The callback runs twice: with true just before the popup shows, and with false
                 // after it closes. The coin counter is destroyed and rebuilt around the popup.
-                var popup = UiNotifications.addPopupNotification(PopupType.RemindBlackHole, disableIcon, Strings.get(StringID.REMINDER_BLACK_HOLE), string.Empty, "400", PopupAction.None, false, null,null,(bool p_beforeDisplay)=>
+                UiNotifications.addPopupNotification(PopupType.RemindBlackHole, disableIcon, Strings.get(StringID.REMINDER_BLACK_HOLE), string.Empty, "400", PopupAction.None, false, null,null,(bool p_beforeDisplay)=>
                 {
                     if (p_beforeDisplay)
                     {
@@ -325,7 +325,7 @@ public class SummaryState : State
             m_exitButton.setVisibility(false);
             if (m_shopButton != null) m_shopButton.setVisibility(false);
             UiNotifications.nextPopupTimer = 20;
-            var popup = UiNotifications.addPopupNotification(PopupType.Question, null, Strings.get(StringID.QUICKLY_FINISH_TITLE), string.Empty, string.Empty, PopupAction.None, false, null, null, (bool p_beforeDisplay) =>
+            UiNotifications.addPopupNotification(PopupType.Question, null, Strings.get(StringID.QUICKLY_FINISH_TITLE), string.Empty, string.Empty, PopupAction.None, false, null, null, (bool p_beforeDisplay) =>
             {
                 if (p_beforeDisplay)
                 {
@@ -486,12 +486,11 @@ public class SummaryState : State
         // Pulse: the scale goes 1 to 1.5 in 0.05 s, then back to 1 over 0.1 s starting after a
         // 0.05 s delay.
         float tweenDuration = 0.05f;
-        float tweenTimeStart = 0.1f;
+        float tweenBackDuration = 0.1f;
         float tweenScale = 1.5f;
-        float tweenTimeEnd = tweenDuration;
 
         m_entityEngine.addEntityTween(m_rewardEntityId,TweenProperty.scale,TweenStyle.out_quad,new Vector3(1f,1f,1f),new Vector3(tweenScale,tweenScale,tweenScale),tweenDuration,0f);
-        m_entityEngine.addEntityTween(m_rewardEntityId, TweenProperty.scale, TweenStyle.in_quad, new Vector3(tweenScale, tweenScale, tweenScale), new Vector3(1f, 1f, 1f), tweenTimeStart,tweenTimeEnd);
+        m_entityEngine.addEntityTween(m_rewardEntityId, TweenProperty.scale, TweenStyle.in_quad, new Vector3(tweenScale, tweenScale, tweenScale), new Vector3(1f, 1f, 1f), tweenBackDuration,tweenDuration);
 
         // The counter's malus is removed once, together with the final reward.
         if(p_rabbidNumber == Missions.getWonStarsCount() && m_coinCounter != null)
@@ -585,18 +584,18 @@ public class SummaryState : State
         {
             if (m_nextButton.wasReleased)
             {
-                // i is 0 when the replay count for the 3-star entry is 1. A win under 3 stars at
-                // that count, with the next mission still locked, shows the 3-star purchase popup
-                // instead of advancing.
-                var i = Missions.getReplayCount(Main.selectedSolarSystem, Main.selectedMission, 3) - 1;
+                // replayIndex is 0 when the replay count for the 3-star entry is 1. A win under 3
+                // stars at that count, with the next mission still locked, shows the 3-star purchase
+                // popup instead of advancing.
+                var replayIndex = Missions.getReplayCount(Main.selectedSolarSystem, Main.selectedMission, 3) - 1;
                 var starCount = Missions.getWonStarsCount();
-                if (starCount < 3 && i == 0 && !Missions.HasNextMissionUnlocked(Main.selectedSolarSystem, Main.selectedMission))
+                if (starCount < 3 && replayIndex == 0 && !Missions.HasNextMissionUnlocked(Main.selectedSolarSystem, Main.selectedMission))
                 {
                     m_resetButton.setVisibility(false);
                     m_nextButton.setVisibility(false);
                     m_exitButton.setVisibility(false);
                     UiNotifications.nextPopupTimer = 0;
-                    var popup = UiNotifications.addPopupNotification(PopupType.Question, null, Strings.get(StringID.COMPLETE_3_STAR_TITLE), string.Empty, string.Empty, PopupAction.None, false, null, null, (bool p_beforeDisplay) =>
+                    UiNotifications.addPopupNotification(PopupType.Question, null, Strings.get(StringID.COMPLETE_3_STAR_TITLE), string.Empty, string.Empty, PopupAction.None, false, null, null, (bool p_beforeDisplay) =>
                     {
                         // Before display, every summary element is torn down, and after close it
                         // is rebuilt, the same way showComplete3Star does it.
