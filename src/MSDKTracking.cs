@@ -261,8 +261,7 @@ public static class MSDKTracking
         }
         // Rejoins with '.', so a span of a day or more keeps its "d." prefix, e.g.
         // 1.02:03:04.5000000 becomes "1.02:03:04.50".
-        string value = string.Join(".", timeArray);
-        return value;
+        return string.Join(".", timeArray);
     }
 
     /// <summary>
@@ -291,7 +290,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_START_SESSION " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_START_SESSION " + item.Key + "  " + item.Value);
             }
         }
 
@@ -325,7 +324,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_SECONDARY_SHOP_EXIT " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_SECONDARY_SHOP_EXIT " + item.Key + "  " + item.Value);
             }
         }
 
@@ -367,7 +366,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_LEVEL_STOP " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_LEVEL_STOP " + item.Key + "  " + item.Value);
             }
         }
 
@@ -405,7 +404,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_TRY_STOP " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_TRY_STOP " + item.Key + "  " + item.Value);
             }
         }
 
@@ -435,7 +434,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_STOP_SESSION " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_STOP_SESSION " + item.Key + "  " + item.Value);
             }
         }
 
@@ -466,7 +465,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_RABBIT_MGMT " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_RABBIT_MGMT " + item.Key + "  " + item.Value);
             }
         }
 
@@ -524,13 +523,13 @@ public static class MSDKTracking
         Analytics.logEvent(FE_SECONDARY_STORE_PURCHASE, parameters);
         // This sends a second, separate record of the same purchase, with the soft currency amount
         // converted to double.
-        Analytics.buyItems(ItemID, (double)softCurrencyValue);
+        Analytics.buyItems(ItemID, softCurrencyValue);
         
         if (Debug.isDebugBuild && !Application.isEditor)
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_SECONDARY_STORE_PURCHASE " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_SECONDARY_STORE_PURCHASE " + item.Key + "  " + item.Value);
             }
         }
 
@@ -556,7 +555,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_AUTHENTIFICATION " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_AUTHENTIFICATION " + item.Key + "  " + item.Value);
             }
         }
 
@@ -591,11 +590,11 @@ public static class MSDKTracking
             // less is reported as an item purchase by packID.
             if (coinEarned > 0)
             {
-                Analytics.payCoins((double)moneySpent, (double)coinEarned);
+                Analytics.payCoins(moneySpent, coinEarned);
             }
             else
             {
-                Analytics.payItems((double)moneySpent, packID);
+                Analytics.payItems(moneySpent, packID);
             }
         }
 
@@ -603,7 +602,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_IAP " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_IAP " + item.Key + "  " + item.Value);
             }
         }
 
@@ -628,7 +627,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_VIRALITY " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_VIRALITY " + item.Key + "  " + item.Value);
             }
         }
 
@@ -655,7 +654,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_ERRORS " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_ERRORS " + item.Key + "  " + item.Value);
             }
         }
 
@@ -679,7 +678,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_ACHIEVEMENTS " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_ACHIEVEMENTS " + item.Key + "  " + item.Value);
             }
         }
 
@@ -722,7 +721,7 @@ public static class MSDKTracking
         {
             foreach (KeyValuePair<string, string> item in parameters)
             {
-                Debug.Log("DIR_PAD " + item.Key.ToString() + "  " + item.Value);
+                Debug.Log("DIR_PAD " + item.Key + "  " + item.Value);
             }
         }
 
@@ -793,7 +792,7 @@ public static class MSDKTracking
     {        
         // Uses the shared coinEarned, so it must be set to the bonus amount before this call; the
         // same field also decides the IAP coin or item branch.
-        Analytics.bonus((double)coinEarned);
+        Analytics.bonus(coinEarned);
 
         if (Debug.isDebugBuild && !Application.isEditor)
         {
