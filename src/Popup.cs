@@ -10,7 +10,7 @@ public struct Popup
     /// <summary>
     /// The flag tells the callback whether it runs before the popup is displayed or afterwards.
     /// </summary>
-    public delegate void CallbackDelegate(bool m_beforeDisplay);
+    public delegate void CallbackDelegate(bool p_beforeDisplay);
 
 	public PopupType 	type;
 	public string		text;
@@ -30,12 +30,12 @@ public struct Popup
 	public float 		m_boxHeight;
 }
 
+/// <summary>
+/// Values are explicit, so a new type must take an unused number rather than shift the existing
+/// ones.
+/// </summary>
 public enum PopupType
 {
-    /// <summary>
-    /// Values are explicit, so a new type must take an unused number rather than shift the existing
-    /// ones.
-    /// </summary>
     InAppPurchaseProcessing         = 0,
     GearShopConfirmBuy              = 1,
     GreetingImage                   = 2,
@@ -51,15 +51,15 @@ public enum PopupType
     ExitConfirmation                = 12,
 }
 
+/// <summary>
+/// Later members number on from None in order; inserting one shifts every value after it.
+/// </summary>
 public enum PopupAction
 {
 	/// <summary>
 	/// None is zero, so a Popup left at its default has no action.
 	/// </summary>
 	None 			= 0,
-	/// <summary>
-	/// Later members number on from None in order; inserting one shifts every value after it.
-	/// </summary>
 	LaunchFlyingRabbit,
 	Touch,
 	RefillFuel,

@@ -1,10 +1,9 @@
 using UnityEngine;
 
-//for editor
+/// <summary>
+/// Kinds of touch event that can be picked in the editor.
+/// </summary>
 public enum TouchEventType {
-	/// <summary>
-	/// Kinds of touch event that can be picked in the editor.
-	/// </summary>
 	press,
 	release,
 	releaseOutside,

@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Which property a tween drives; the child_and_local members change both targets at once.
+/// </summary>
 public enum TweenProperty
 {
-	/// <summary>
-	/// Which property a tween drives; the child_and_local members change both targets at once.
-	/// </summary>
 	position,
 	scale,
 	child_rot,

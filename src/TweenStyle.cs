@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Easing curves available to a tween.
+/// </summary>
 public enum TweenStyle
 {
-	/// <summary>
-	/// Easing curves available to a tween.
-	/// </summary>
 	linear,
 	in_out_quad,
 	in_quad,

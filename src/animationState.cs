@@ -1,10 +1,10 @@
 using UnityEngine;
 
+/// <summary>
+/// Animation phases, with none meaning that no animation is running.
+/// </summary>
 public enum animationState
 {
-	/// <summary>
-	/// Animation phases, with none meaning that no animation is running.
-	/// </summary>
 	none,
 	starsAnimation,
 	idle
