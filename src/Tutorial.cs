@@ -160,15 +160,11 @@ public static class Tutorial
 									// The item is selected before the other buttons are disabled,
 									// so the buy button acts on this item.
 									shownState.m_boostPanel.SelectItem(ConsumableItemId.BOOST_COIN_VALUE1);
-									using (Dictionary<ConsumableItemId, MenuButton>.Enumerator enumerator = shownState.m_boostPanel.MenuButtons.GetEnumerator())
+									foreach (KeyValuePair<ConsumableItemId, MenuButton> entry in shownState.m_boostPanel.MenuButtons)
 									{
-										while (enumerator.MoveNext())
+										if (entry.Key != ConsumableItemId.BOOST_COIN_VALUE1)
 										{
-											KeyValuePair<ConsumableItemId, MenuButton> entry = enumerator.Current;
-											if (entry.Key != ConsumableItemId.BOOST_COIN_VALUE1)
-											{
-												entry.Value.setActive(false, true);
-											}
+											entry.Value.setActive(false, true);
 										}
 									}
 									shownState.m_boostPanel.BuyButton.Blink(true);
@@ -226,15 +222,11 @@ public static class Tutorial
 										slotButton.setActive(false, true);
 									}
 									shownState.m_boostPanel.SelectItem(ConsumableItemId.BIG_FUEL_ORBS);
-									using (Dictionary<ConsumableItemId, MenuButton>.Enumerator enumerator = shownState.m_boostPanel.MenuButtons.GetEnumerator())
+									foreach (KeyValuePair<ConsumableItemId, MenuButton> entry in shownState.m_boostPanel.MenuButtons)
 									{
-										while (enumerator.MoveNext())
+										if (entry.Key != ConsumableItemId.BIG_FUEL_ORBS)
 										{
-											KeyValuePair<ConsumableItemId, MenuButton> entry = enumerator.Current;
-											if (entry.Key != ConsumableItemId.BIG_FUEL_ORBS)
-											{
-												entry.Value.setActive(false, true);
-											}
+											entry.Value.setActive(false, true);
 										}
 									}
 									shownState.m_boostPanel.BuyButton.Blink(true);
@@ -289,15 +281,11 @@ public static class Tutorial
 										slotButton.setActive(false, true);
 									}
 									shownState.m_boostPanel.SelectItem(ConsumableItemId.BOOST_ROCKET1);
-									using (Dictionary<ConsumableItemId, MenuButton>.Enumerator enumerator = shownState.m_boostPanel.MenuButtons.GetEnumerator())
+									foreach (KeyValuePair<ConsumableItemId, MenuButton> entry in shownState.m_boostPanel.MenuButtons)
 									{
-										while (enumerator.MoveNext())
+										if (entry.Key != ConsumableItemId.BOOST_ROCKET1)
 										{
-											KeyValuePair<ConsumableItemId, MenuButton> entry = enumerator.Current;
-											if (entry.Key != ConsumableItemId.BOOST_ROCKET1)
-											{
-												entry.Value.setActive(false, true);
-											}
+											entry.Value.setActive(false, true);
 										}
 									}
 									shownState.m_boostPanel.BuyButton.Blink(true);
@@ -360,15 +348,11 @@ public static class Tutorial
 										slotButton.setActive(false, true);
 									}
 									shownState.m_boostPanel.SelectItem(ConsumableItemId.BLACK_HOLE);
-									using (Dictionary<ConsumableItemId, MenuButton>.Enumerator enumerator = shownState.m_boostPanel.MenuButtons.GetEnumerator())
+									foreach (KeyValuePair<ConsumableItemId, MenuButton> entry in shownState.m_boostPanel.MenuButtons)
 									{
-										while (enumerator.MoveNext())
+										if (entry.Key != ConsumableItemId.BLACK_HOLE)
 										{
-											KeyValuePair<ConsumableItemId, MenuButton> entry = enumerator.Current;
-											if (entry.Key != ConsumableItemId.BLACK_HOLE)
-											{
-												entry.Value.setActive(false, true);
-											}
+											entry.Value.setActive(false, true);
 										}
 									}
 									shownState.m_boostPanel.BuyButton.Blink(true);
