@@ -44,11 +44,7 @@ public static class Missions
 		RealWonStars = stars;
 		s_wonStarsCount = stars;
 		string id = getMissionIdString(Main.selectedSolarSystem, Main.selectedMission);
-		if (stars > GetWonStars(Main.selectedSolarSystem, Main.selectedMission))
-		{
-			Options.stat_starCount += stars - GetWonStars(Main.selectedSolarSystem, Main.selectedMission);
-			PlayerPrefs.SetInt(id + "_stars", stars);
-		}
+		raiseWonStars(Main.selectedSolarSystem, Main.selectedMission, stars);
 		for (int i = stars + 1; stars > 0 && i <= 3; i++)
 		{
 			PlayerPrefs.SetInt(id + "_replay" + i, getReplayCount(Main.selectedSolarSystem, Main.selectedMission, i) + 1);
@@ -61,11 +57,20 @@ public static class Missions
 	public static void setThreeStars(int solarSystem, int mission)
 	{
 		s_wonStarsCount = 3;
-		if (GetWonStars(solarSystem, mission) < 3)
+		raiseWonStars(solarSystem, mission, 3);
+		Options.save();
+	}
+
+	/// <summary>
+	/// Makes stars the mission's best, when it beats the best so far, and counts the stars gained.
+	/// </summary>
+	private static void raiseWonStars(int solarSystem, int mission, int stars)
+	{
+		int best = GetWonStars(solarSystem, mission);
+		if (stars > best)
 		{
-			Options.stat_starCount += 3 - GetWonStars(solarSystem, mission);
-			PlayerPrefs.SetInt(getMissionIdString(solarSystem, mission) + "_stars", 3);
-			Options.save();
+			Options.stat_starCount += stars - best;
+			PlayerPrefs.SetInt(getMissionIdString(solarSystem, mission) + "_stars", stars);
 		}
 	}
 
