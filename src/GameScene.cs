@@ -87,6 +87,17 @@ public class GameScene : Scene
 	}
 
 	/// <summary>
+	/// Another try of the same mission, which the tracking counts as a retry.
+	/// </summary>
+	public void retry()
+	{
+		MSDKTracking.TryID++;
+		MSDKTracking.firstTryStartTime = System.DateTime.Now;
+		MSDKTracking.isMissionRetried = true;
+		restart();
+	}
+
+	/// <summary>
 	/// Stops the mission timer and the flight.
 	/// </summary>
 	public void pauseGame()

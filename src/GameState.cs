@@ -170,10 +170,7 @@ public class GameState : State
 
 		if (m_resetButton.wasReleased)
 		{
-			MSDKTracking.TryID++;
-			MSDKTracking.firstTryStartTime = System.DateTime.Now;
-			MSDKTracking.isMissionRetried = true;
-			m_scene.restart();
+			m_scene.retry();
 			m_scene.m_stateMachine.changeState(m_scene.state_game);
 			return;
 		}

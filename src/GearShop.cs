@@ -114,11 +114,8 @@ public class GearShop : State
 		}
 		if (m_scene.m_flyingRabbid.HasEnded)
 		{
-			MSDKTracking.TryID++;
-			MSDKTracking.firstTryStartTime = DateTime.Now;
-			MSDKTracking.isMissionRetried = true;
 			m_scene.m_lastMissionSucceeded = false;
-			m_scene.restart();
+			m_scene.retry();
 		}
 		m_scene.m_stateMachine.changeState(m_scene.state_game);
 	}

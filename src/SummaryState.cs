@@ -305,11 +305,8 @@ public class SummaryState : State
                         if (UiNotifications.ClickedButton2)
                         {
                             submitScores();
-                            MSDKTracking.TryID++;
-                            MSDKTracking.firstTryStartTime = System.DateTime.Now;
-                            MSDKTracking.isMissionRetried = true;
                             m_scene.m_lastMissionSucceeded = false;
-                            m_scene.restart();
+                            m_scene.retry();
 
                             m_scene.m_stateMachine.changeState(m_scene.state_game);
                             ItemManager.Instance.Activate(ConsumableItemId.BLACK_HOLE);
@@ -569,13 +566,10 @@ public class SummaryState : State
 
                 submitScores();
 
-                MSDKTracking.TryID++;
-                MSDKTracking.firstTryStartTime = System.DateTime.Now;
-                MSDKTracking.isMissionRetried = true;
                 // The win flag is cleared before restart so the next summary is not taken as a win
                 // by default.
                 m_scene.m_lastMissionSucceeded = false;
-                m_scene.restart();
+                m_scene.retry();
                 m_scene.m_stateMachine.changeState(m_scene.state_game);
             }
         }
